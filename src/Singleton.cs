@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class Singleton<T> where T : new()
+{
+    private static T sInstance;
+
+    public static T Instance { 
+        get
+        {
+            if (sInstance == null)
+            {
+                sInstance = new T();
+            }
+            return sInstance; 
+        }
+    }
+}
