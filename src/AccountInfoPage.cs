@@ -207,7 +207,7 @@ public class AccountInfoPage : BaseUIPanel
 
         string account = accountinput.value, email = mailinput.value, passWord = password.value;
         if (accountinput.value.Equals(LocalDataManager.PlayerAccount)) account = string.Empty;
-        else if (UINetData.Instance.SelfPlayerDetailInfo.CanModify && !UnSafeTextCheck.CheckTextSafe(accountinput.value))
+        else if (UINetData.Instance.SelfPlayerDetailInfo.CanModify && !unsafeconfig.CheckTextSafe(accountinput.value))
         {
             PopMessageUIItem.Show(LanguageManager.GetLanguage("246"), PopMessageUIItem.PopType.Success);
             return;

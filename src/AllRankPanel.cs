@@ -81,4 +81,16 @@ public class AllRankPanel : BaseUIPanel
     public void Frans()
     {
     }
+
+    public void Day()
+    {
+    }
+
+    public void Week()
+    {
+    }
+
+    public void Month()
+    {
+    }
 }

@@ -83,6 +83,13 @@ enum ResultCode {
     ErrorCodeSelf = 16, //不能关注自己
     ErrorCodeVerify = 17,    //认证失败
     ErrorCodeTooQuick = 18, //操作太快,点击太快
+    RC_OK = 0,              //success, as ErrorCodeOkay
+    Type_OK = 0,            //success, as ErrorCodeOkay
+    ACCOUNT_INFO_SUCCESS = 0,   //account info saved (c=26)
+    ACCOUNT_NAME_ERROR = 10,    //account name already taken (c=26)
+    ACCOUNT_EMAIL_ERROR = 19,   //email already bound (c=26)
+    ACCOUNT_SIGN_SUCCESS = 0,   //sign saved (c=29)
+    ACCOUNT_SIGN_ERROR = 6,     //sign rejected as a bad parameter (c=29)
 }
 
 

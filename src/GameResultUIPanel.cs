@@ -1,6 +1,5 @@
 using UnityEngine;
 using usercmd;
-using Protocol;
 
 public class GameResultUIPanel : BaseUIPanel
 {

@@ -703,7 +703,7 @@ public class NetworkUpdater : MonoBehaviour
 			
 			if (speak.RetCode == (uint)CmdErrCode.ERR_SUCCESS)
 			{
-				MicPhoneCenter.instance.StartRecordMic((int)speak.Time);
+				MicPhoneCenter.instance.StartRecordMic((uint)speak.Time);
 				// The callback is one-shot and cleared only on success. A failed reply leaves it
 				// set for the next success.
 				if (OnOk != null)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Config;
 using Config.ConfigObj;
-using Config.ConfigVO;
 using usercmd;
 /// <summary>
 /// Shop entry cell. The UIReference ObjectList slots must be, in order: buy button, currency

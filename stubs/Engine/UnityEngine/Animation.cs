@@ -1,0 +1,7 @@
+// Stands in for Unity's UnityEngine.Animation: an animation component that plays nothing.
+namespace UnityEngine
+{
+    public class Animation : Behaviour
+    {
+    }
+}

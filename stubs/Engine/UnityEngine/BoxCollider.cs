@@ -1,0 +1,7 @@
+// Stands in for Unity's UnityEngine.BoxCollider: a Collider.
+namespace UnityEngine
+{
+    public class BoxCollider : Collider
+    {
+    }
+}
