@@ -66,7 +66,7 @@ enum ResultCode {
     //发送给用户的结果
     ErrorCodeOkay = 0,
     /// <summary>
-    /// Values are explicit, 0 is success, and nothing is defined between 7 and 11.
+    /// Values are explicit, 0 is success, and no ErrorCode* value lies between 7 and 11.
     /// </summary>
     ErrorCodeName = 1,  //不合法的名字
     ErrorCodeVersion = 2, //客户端版本不正确，需要升级

@@ -12,7 +12,7 @@ public class Driver : MonoBehaviour
     /// shares 2.5.1, the share-coin card 2.7.1).
     /// </summary>
     public const string VERSION = "2.7.1";
-    public const string SERVER_URL = "http://127.0.0.1:8000";
+    public const string SERVER_URL = "http://127.0.0.1:8700";
 
     public static Driver Instance { get; private set; }
 

@@ -67,7 +67,14 @@ namespace UnityNetwork
 
         void ConnectionCallback(IAsyncResult ar)
         {
-            _socket.EndConnect(ar);
+            try
+            {
+                _socket.EndConnect(ar);
+            }
+            catch (System.Exception)
+            {
+                return;
+            }
             curNetPool.CleanAll();
             _isConnected = true;
             recvBuf = new BytesStream(_socket.ReceiveBufferSize);

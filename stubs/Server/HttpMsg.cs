@@ -158,7 +158,7 @@ public partial class HttpService
             l.Datas.Add(new RetMatchList.MatchData
             {
                 Time = m.Time,
-                NickName = a.Nick,
+                NickName = m.Name,
                 Icon = a.Icon,
                 Rank = m.Rank,
                 Weight = m.Weight,

@@ -1,8 +1,10 @@
 // Part of a plain stand-in for the game's servers: the entry point that starts its services on 127.0.0.1 and runs until stopped.
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using usercmd;
 
 public class GameServer
 {
@@ -23,10 +25,57 @@ public class GameServer
         g.Store = new Store(s);
         g.Room = new RoomService(s);
         g.Store.Room = g.Room;
+        g.HookRoom();
         g.Room.Start();
         g.Http = new HttpService(g);
         g.Http.Start(s.HttpPort);
         return g;
+    }
+
+    // What the room asks of the store: a player's location and shop items, the end-of-room rows and levels, voice coins.
+    void HookRoom()
+    {
+        Room.Describe = p =>
+        {
+            lock (Store)
+            {
+                Account a = Store.Get(p.id);
+                if (a != null)
+                {
+                    p.local = a.ShowPos ? a.Location : 0;
+                    p.Effects = a.UseEffect;
+                    p.Skins = a.UseSkin;
+                }
+            }
+        };
+        Room.Ending = (rec, end) =>
+        {
+            lock (Store)
+            {
+                foreach (EndPlayer row in end.players.Append(end.UserSelf).Where(r => r != null))
+                {
+                    Account a = Store.Get(row.Id);
+                    if (a != null)
+                    {
+                        row.UName = a.Name;
+                        row.Icon = a.Icon;
+                        row.Sex = a.Sex;
+                        row.Location = a.ShowPos ? a.Location : 0;
+                    }
+                    row.Money = Store.RewardFor(row.Rank, row.KillNum);
+                }
+                (end.OldLevel, end.OldScores) = Store.LevelOf(rec.PlayerId);
+                (end.Level, end.Scores) = Store.LevelOf(rec.PlayerId, Store.StarsFor(rec.Rank));
+            }
+        };
+        Room.Spend = (id, n) =>
+        {
+            lock (Store)
+            {
+                Account a = Store.Get(id);
+                return a != null && Store.Spend(a, 1, n);
+            }
+        };
     }
 
     public void Stop()

@@ -97,6 +97,10 @@ public class Store
     public Account NewGuest()
     {
         const string chars = "abcdefghijkmnpqrstuvwxyz23456789";
+        while (ByName("guest" + nextId) != null)
+        {
+            nextId++;
+        }
         Account a = new Account { Id = nextId++, Location = settings.Location };
         a.Name = "guest" + a.Id;
         a.Nick = a.Name;
@@ -119,12 +123,13 @@ public class Store
 
     // Stars a match earns toward the level, and the coins (caidou) it rewards.
     public static int StarsFor(uint rank) => rank == 1 ? 3 : rank >= 2 && rank <= 3 ? 2 : rank >= 4 && rank <= 10 ? 1 : 0;
-    public static uint RewardFor(MatchRecord m) => m.EatNum + (m.Rank >= 1 && m.Rank <= 10 ? 11 - m.Rank : 0);
+    public static uint RewardFor(uint rank, uint eatNum) => eatNum + (rank >= 1 && rank <= 10 ? 11 - rank : 0);
+    public static uint RewardFor(MatchRecord m) => RewardFor(m.Rank, m.EatNum);
 
     // Level (from 1) and the stars within it, from the stars all matches earned; LevelConfig gives each level's star count.
-    public (uint level, uint scores) LevelOf(ulong id)
+    public (uint level, uint scores) LevelOf(ulong id, int moreStars = 0)
     {
-        int stars = Matches(id).Sum(m => StarsFor(m.Rank));
+        int stars = Matches(id).Sum(m => StarsFor(m.Rank)) + moreStars;
         int level = 1;
         while (level <= Math.Max(levelStars.Count, 1))
         {

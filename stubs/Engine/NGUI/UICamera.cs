@@ -17,17 +17,9 @@ public class UICamera : MonoBehaviour
 
     public static void Notify(GameObject go, string funcName, object obj)
     {
-        if (go == null || !go.activeInHierarchy)
+        if (go != null && go.activeInHierarchy)
         {
-            return;
-        }
-        if (obj == null)
-        {
-            go.SendMessage(funcName);
-        }
-        else
-        {
-            go.SendMessage(funcName, obj);
+            go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

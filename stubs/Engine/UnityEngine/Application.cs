@@ -1,6 +1,6 @@
 // Stands in for Unity's UnityEngine.Application: paths, language and platform as settings, Quit (ends EngineLoop.Run),
 // OpenURL (recorded in openedURLs) and the log callback.
-// Settings: dataPath = env GAME_DATA_PATH or the checkout's assets/ (found above AppContext.BaseDirectory by Program.sln);
+// Settings: dataPath = env GAME_DATA_PATH or the checkout's assets/ (found above AppContext.BaseDirectory or the current folder by Program.sln);
 // persistentDataPath = env GAME_PERSISTENT_PATH or <temp>/engine-persistent; systemLanguage = env GAME_LANGUAGE or English.
 // Each property's setter overrides; EngineLoop.Reset returns them to env/default.
 using System;
@@ -47,11 +47,14 @@ namespace UnityEngine
 
         static string FindAssets()
         {
-            for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            foreach (string start in new[] { AppContext.BaseDirectory, Environment.CurrentDirectory })
             {
-                if (File.Exists(Path.Combine(d.FullName, "Program.sln")))
+                for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
                 {
-                    return Path.Combine(d.FullName, "assets");
+                    if (File.Exists(Path.Combine(d.FullName, "Program.sln")))
+                    {
+                        return Path.Combine(d.FullName, "assets");
+                    }
                 }
             }
             return Path.Combine(AppContext.BaseDirectory, "assets");

@@ -51,7 +51,7 @@ public class Loom : MonoBehaviour
             }
             catch (Exception e)
             {
-                Debug.LogError(e);
+                Debug.LogException(e);
             }
         });
     }
@@ -62,6 +62,14 @@ public class Loom : MonoBehaviour
         {
             actions.Clear();
             delayed.Clear();
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (current == this)
+        {
+            Clear();
         }
     }
 
@@ -90,7 +98,7 @@ public class Loom : MonoBehaviour
             }
             catch (Exception e)
             {
-                Debug.LogError(e);
+                Debug.LogException(e);
             }
         }
     }
