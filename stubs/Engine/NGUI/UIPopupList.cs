@@ -36,12 +36,13 @@ public class UIPopupList : MonoBehaviour
         }
     }
 
-    // As NGUI: at Start the selection (or else the first item) is applied again, so onChange runs once.
+    // At Start a list with no selection takes its first item; a selection made before is kept, and runs nothing.
     protected void Start()
     {
-        string s = string.IsNullOrEmpty(mSelectedItem) ? (items.Count > 0 ? items[0] : null) : mSelectedItem;
-        mSelectedItem = null;
-        value = s;
+        if (string.IsNullOrEmpty(mSelectedItem) && items.Count > 0)
+        {
+            value = items[0];
+        }
     }
 
     public object data
