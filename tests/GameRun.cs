@@ -107,6 +107,17 @@ public sealed class GameRun : IDisposable
         }
     }
 
+    /// <summary>Lets the frames of several clients run side by side.</summary>
+    public static void WaitAll(float seconds, params GameRun[] runs)
+    {
+        for (float t = 0; t < seconds; t += Frame)
+        {
+            foreach (GameRun run in runs)
+                run.Step();
+            Thread.Sleep(1);
+        }
+    }
+
     /// <summary>Lets frames run until the condition holds, at most the given game seconds.</summary>
     public bool Until(Func<bool> condition, float seconds = 15)
     {
