@@ -256,12 +256,12 @@ public class AccountInfoPage : BaseUIPanel
 	}
 	public void SelectWoman()
 	{
-		isMan = !isMan;
+		isMan = false;
 		SetSex (isMan);
 	}
 	public void SelectMan()
 	{
-		isMan = !isMan;
+		isMan = true;
         SetSex(isMan);
 	}
 

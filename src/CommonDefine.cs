@@ -34,12 +34,12 @@ public class PlayerHandle
             return;
         }
 
+        LocalDataManager.ID = msg.Id;
         if (LocalDataManager.PlayerAccount != msg.Account)
         {
             ShareTool.Instance.DeleteCachePic();
         }
 
-        LocalDataManager.ID = msg.Id;
         LocalDataManager.PlayerAccount = msg.Account;
         LocalDataManager.PlayerPassword = String.IsNullOrEmpty(msg.Password) ? string.Empty : msg.Password;
         LocalDataManager.AddAccount(msg.Id.ToString(), LocalDataManager.PlayerAccount, LocalDataManager.PlayerPassword);

@@ -78,7 +78,9 @@ public class P2PManager : Singleton<P2PManager>
         IPEndPoint remote = new IPEndPoint(IPAddress.Any, 0);
         if (mUdp != null)
         {
-            var buffer = mUdp.EndReceive(ar, ref remote);
+            byte[] buffer;
+            try { buffer = mUdp.EndReceive(ar, ref remote); }
+            catch (Exception) { return; } // a closed socket (Init, StopListen): Unity logs this, .NET would end the process
             Singleton<P2PMessageManager>.Instance.RecieveMessage(buffer, remote);
 
             mUdp.BeginReceive(new AsyncCallback(OnRecv), null);

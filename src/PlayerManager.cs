@@ -944,7 +944,7 @@ public class PlayerManager : MonoBehaviour {
     public void ExitRoom()
     {
         
-        NetManager.instance.Disconnect();
+        NetManager.instance.Disconnect(true);
         MicPhoneCenter.instance.DegisterMic();
         gameOver();
         SoundManager.instance.PlayBack(SoundType.None);
@@ -1142,7 +1142,7 @@ public class PlayerManager : MonoBehaviour {
     {
         if (isEndRoom)
         {
-            NetManager.instance.Disconnect();
+            NetManager.instance.Disconnect(true);
         }
         NetworkUpdater.instance.HttpReRelationStat(PlayerHandle.Instance.RequestRelationInGameName, false);
         instance.ChangeGameNameType();

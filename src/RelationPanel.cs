@@ -340,6 +340,7 @@ public class RelationPanel : BaseUIPanel
         // The response is exactly one page, so no page offset is applied.
         if (datas != null && datas.players.Count > 0)
         {
+            UINetData.Instance.FanList = datas;
             int leftNum = datas.players.Count;
             int curCount = Math.Min(leftNum, Max_ItemNum);
             for (int i = 0; i < Max_ItemNum; i++)
@@ -485,7 +486,8 @@ public class RelationPanel : BaseUIPanel
                 }
                 break;
             case RelationButton.ButtonType.Fans:
-                i = index + (curPage - 1) * Max_ItemNum;
+                // FanList holds the page shown, so the row is its index.
+                i = index;
                 if (i < UINetData.Instance.FanList.players.Count)
                 {
                     Select(UINetData.Instance.FanList.players[i].Id);

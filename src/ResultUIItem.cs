@@ -223,7 +223,7 @@ public class ResultUIItem : BaseRankUIItem
         {
             return;
         }
-        sprite.name = texName;
+        sprite.spriteName = texName;
     }
 
     public override void SetRankData(PlayerResultData data)

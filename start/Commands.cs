@@ -31,10 +31,12 @@ public static class Commands
                 Path(arg).GetComponent<UIPopupList>().value = rest;
                 return "";
             case "press":
+                Touch(Path(arg).transform.position);
                 UICamera.Notify(Path(arg), "OnPress", true);
                 return "";
             case "drag":
                 string[] delta = rest.Split(' ');
+                Touch(UICamera.lastWorldPosition + new Vector3(Number(delta[0]), Number(delta[1])) * UiScale());
                 UICamera.Notify(Path(arg), "OnDrag", new Vector2(Number(delta[0]), Number(delta[1])));
                 return "";
             case "release":
@@ -59,6 +61,19 @@ public static class Commands
         return "unknown command: " + words[0];
     }
 
+    // A touch at this world point: the point and its screen position, as NGUI's UICamera keeps them.
+    static void Touch(Vector3 world)
+    {
+        UICamera.lastWorldPosition = world;
+        UICamera.lastTouchPosition = new Vector2(Screen.width / 2f + world.x / UiScale(), Screen.height / 2f + world.y / UiScale());
+    }
+
+    // World units per screen pixel: the UI Root's scale.
+    static float UiScale()
+    {
+        return GameObject.Find("UI Root").transform.lossyScale.y;
+    }
+
     static float Number(string text)
     {
         return float.Parse(text, CultureInfo.InvariantCulture);
@@ -75,29 +90,34 @@ public static class Commands
     }
 
     /// <summary>
-    /// The first active object under UI Root or BallRoot whose path ends with the given one.
+    /// The first active object under UI Root or BallRoot whose path ends with the given one
+    /// ("PATH#n": the n-th, for rows cloned under one name).
     /// </summary>
     public static GameObject Path(string path)
     {
+        int hash = path.LastIndexOf('#'), skip = 0;
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out skip))
+            path = path.Substring(0, hash);
+        skip = Math.Max(skip - 1, 0);
         foreach (string root in new[] { "UI Root", "BallRoot" })
         {
-            GameObject found = Search(GameObject.Find(root).transform, "", path);
+            GameObject found = Search(GameObject.Find(root).transform, "", path, ref skip);
             if (found != null)
                 return found;
         }
         throw new ArgumentException("no active object at " + path);
     }
 
-    static GameObject Search(Transform t, string prefix, string path)
+    static GameObject Search(Transform t, string prefix, string path, ref int skip)
     {
         foreach (Transform child in t)
         {
             if (!child.gameObject.activeInHierarchy)
                 continue;
             string full = prefix + Name(child);
-            if (full == path || full.EndsWith("/" + path))
+            if ((full == path || full.EndsWith("/" + path)) && skip-- == 0)
                 return child.gameObject;
-            GameObject found = Search(child, full + "/", path);
+            GameObject found = Search(child, full + "/", path, ref skip);
             if (found != null)
                 return found;
         }
@@ -114,9 +134,21 @@ public static class Commands
         foreach (Transform ball in GameObject.Find("BallRoot").transform)
         {
             if (ball.gameObject.activeInHierarchy)
-                screen.AppendLine("ball " + Name(ball) + " at " + ball.localPosition.x.ToString("0.#") + "," + ball.localPosition.y.ToString("0.#") + " scale " + ball.localScale.x.ToString("0.##"));
+                screen.AppendLine("ball " + Name(ball) + " at " + ball.localPosition.x.ToString("0.#") + "," + ball.localPosition.y.ToString("0.#") + " scale " + ball.localScale.x.ToString("0.##") + Looks(ball));
         }
         return screen.ToString();
+    }
+
+    // A ball's own material (icon or food skin) and its shop effect, "hidden" while the effect does not draw.
+    static string Looks(Transform ball)
+    {
+        Material m = ball.GetComponent<MeshRenderer>()?.sharedMaterial;
+        string looks = m != null && !string.IsNullOrEmpty(m.name) ? " material " + m.name : "";
+        TargetEffectScale fx = ball.GetComponentInChildren<TargetEffectScale>();
+        MeshRenderer quad = fx != null ? fx.Children[0].GetComponent<MeshRenderer>() : null;
+        if (quad != null && quad.sharedMaterial != null)
+            looks += " effect " + quad.sharedMaterial.name + (quad.enabled ? "" : " hidden");
+        return looks;
     }
 
     static void Describe(Transform t, string prefix, StringBuilder screen)
@@ -127,6 +159,9 @@ public static class Commands
                 continue;
             string path = prefix + Name(child);
             string state = State(child.gameObject);
+            UIWidget widget = child.GetComponent<UIWidget>();
+            if (state != null && widget != null && widget.alpha < 1f)
+                state += " alpha " + widget.alpha.ToString("0.##", CultureInfo.InvariantCulture);
             if (state != null)
                 screen.AppendLine(path + ": " + state);
             Describe(child, path + "/", screen);
@@ -147,6 +182,9 @@ public static class Commands
         UISlider slider = go.GetComponent<UISlider>();
         if (slider != null)
             return "slider " + slider.value.ToString("0.##");
+        UIWidget widget = go.GetComponent<UIWidget>();
+        if (widget != null && !widget.enabled)
+            return null;
         UILabel label = go.GetComponent<UILabel>();
         if (label != null)
             return "label \"" + label.text + "\"";
@@ -155,7 +193,7 @@ public static class Commands
             return "sprite " + sprite.spriteName;
         UITexture texture = go.GetComponent<UITexture>();
         if (texture != null)
-            return "texture " + (texture.mainTexture != null ? texture.mainTexture.name : "none");
+            return "texture " + (texture.mainTexture == null ? "none" : !string.IsNullOrEmpty(texture.mainTexture.name) ? texture.mainTexture.name : texture.mainTexture.width + "x" + texture.mainTexture.height);
         return null;
     }
 }

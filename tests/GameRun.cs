@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -118,17 +119,30 @@ public sealed class GameRun : IDisposable
         }
     }
 
-    /// <summary>Lets frames run until the condition holds, at most the given game seconds.</summary>
-    public bool Until(Func<bool> condition, float seconds = 15)
+    /// <summary>
+    /// Lets the clients' frames run at the pace of real time, as network replies and the client's
+    /// own timeouts do, until the condition holds, at most the given game seconds.
+    /// </summary>
+    static bool Pace(Func<bool> condition, float seconds, GameRun[] runs)
     {
-        for (float t = 0; t < seconds; t += Frame)
+        Stopwatch clock = Stopwatch.StartNew();
+        for (float t = 0; t < seconds && !condition(); t += Frame)
         {
-            if (condition())
-                return true;
-            Step();
-            Thread.Sleep(2);
+            foreach (GameRun run in runs)
+                run.Step();
+            Thread.Sleep(Math.Max(1, (int)(t * 1000 - clock.ElapsedMilliseconds)));
         }
         return condition();
+    }
+
+    public bool Until(Func<bool> condition, float seconds = 30)
+    {
+        return Pace(condition, seconds, new[] { this });
+    }
+
+    public static bool UntilAll(Func<bool> condition, params GameRun[] runs)
+    {
+        return Pace(condition, 30, runs);
     }
 
     public string Do(string line)
@@ -141,7 +155,7 @@ public sealed class GameRun : IDisposable
         return (string)Call("Commands", "Show");
     }
 
-    public bool Shows(string text, float seconds = 15)
+    public bool Shows(string text, float seconds = 30)
     {
         return Until(() => Show().Contains(text), seconds);
     }

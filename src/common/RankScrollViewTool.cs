@@ -54,8 +54,7 @@ namespace common
             t.Find("Icon").GetComponent<UISprite>().spriteName = info.Icon.ToString();
             t.Find("Sex").GetComponent<UISprite>().spriteName = ResNameTool.GetSex((int)info.Sex);
             UILabel name = t.Find("UserName").GetComponent<UILabel>();
-            name.text = info.UserName;
-            name.color = info.isSelf ? Color.green : Color.white;
+            name.text = info.isSelf ? "[00ff00]" + info.UserName + "[-]" : info.UserName;
             t.Find("Add").GetComponent<UILabel>().text = "+" + info.Add;
             t.Find("EatNum").GetComponent<UILabel>().text = info.EatNum.ToString();
 

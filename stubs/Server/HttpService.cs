@@ -163,6 +163,11 @@ public partial class HttpService
         {
             return "{\"Err\":14}";
         }
+        uint teamRoom = server.Team?.PlayingRoomOf(a.Id) ?? 0;
+        if (model == 0 && teamRoom != 0)
+        {
+            return "{\"Err\":26,\"RoomId\":" + teamRoom + "}";
+        }
         string key = server.Room.Admit(a.Id, a.Nick, model, oid);
         if (string.IsNullOrEmpty(key))
         {

@@ -12,6 +12,7 @@ public class GameServer
     public Store Store { get; private set; }
     public RoomService Room { get; private set; }
     public HttpService Http { get; private set; }
+    public TeamService Team { get; private set; }
     public DateTime Started { get; } = DateTime.UtcNow;
     public int HttpPort => Http.Port;
     public int RoomPort => Room.Port;
@@ -25,15 +26,19 @@ public class GameServer
         g.Store = new Store(s);
         g.Room = new RoomService(s);
         g.Store.Room = g.Room;
-        g.HookRoom();
+        g.HookRoom(g.Room);
         g.Room.Start();
+        g.Team = new TeamService(g);
+        g.HookRoom(g.Team.Room);
+        g.Team.Start(s.TeamPort);
+        g.TeamPort = g.Team.Port;
         g.Http = new HttpService(g);
         g.Http.Start(s.HttpPort);
         return g;
     }
 
     // What the room asks of the store: a player's location and shop items, the end-of-room rows and levels, voice coins.
-    void HookRoom()
+    void HookRoom(RoomService Room)
     {
         Room.Describe = p =>
         {
@@ -82,6 +87,7 @@ public class GameServer
     {
         Http?.Stop();
         Room?.Stop();
+        Team?.Stop();
     }
 
     public static int FreePort()

@@ -6,8 +6,8 @@ using usercmd;
 
 public partial class RoomService
 {
-    // Units are the client's (wire values are hundredths). Start, split and feed sizes keep every ball at 10 or more.
-    const double Map = 100, Tick = 0.1, StartScore = 30, SplitMin = 20, FeedScore = 14, FeedMin = 24, MergeSeconds = 10;
+    // Units are the client's (wire values are hundredths). Start, split and feed sizes keep every ball at 8 or more (a fed one may still split).
+    const double Map = 100, Tick = 0.1, StartScore = 30, SplitMin = 16, FeedScore = 14, FeedMin = 24, MergeSeconds = 10;
     const int FoodCount = 300, MaxBalls = 16;
     const uint VoiceSeconds = 10, VoiceCost = 5;
 
@@ -79,6 +79,7 @@ public partial class RoomService
     {
         if (no == 16)
         {
+            HeartBeats++;
             c.Send(16, new ClientHeartBeat());
             return;
         }
@@ -308,10 +309,10 @@ public partial class RoomService
         }
     }
 
-    // One speaker at a time (error 23), paid with coins when the HTTP side says how (error 24 when short).
+    // One speaker at a time (error 23), paid with coins when the HTTP side says how (error 22 when short, as the shop).
     void Speak(RoomPlayer p)
     {
-        uint err = Now < speakUntil ? 23u : Spend != null && !Spend(p.Id, VoiceCost) ? 24u : 0u;
+        uint err = Now < speakUntil ? 23u : Spend != null && !Spend(p.Id, VoiceCost) ? 22u : 0u;
         if (err != 0)
         {
             p.Conn.Send((int)cmd.RETTO_SPEAK, new RetToSpeak { RetCode = err });
@@ -375,9 +376,12 @@ public partial class RoomService
                 leader = rank[0];
                 Broadcast(24, new RetSystemMsg { Type = (uint)SystemMsgType.SMFirst, Params = { leader.Name } });
             }
-            foreach (RoomConn c in Live)
+            if (!TeamTick())
             {
-                c.Send(2, Top(c, rank));
+                foreach (RoomConn c in Live)
+                {
+                    c.Send(2, Top(c, rank));
+                }
             }
         }
         if (now - startAt >= settings.RoomSeconds)
@@ -483,7 +487,7 @@ public partial class RoomService
         {
             c.Send(data);
         }
-        Broadcast(24, new RetSystemMsg { Type = (uint)SystemMsgType.SMKilled, Params = { p.Killer?.Name ?? "", p.Name } });
+        Broadcast(24, new RetSystemMsg { Type = (uint)SystemMsgType.SMKilled, Params = { p.Name, p.Killer?.Name ?? "" } });   // TrendsConfig 1: "{0} was eaten by {1}"
     }
 
     // Players with balls, heaviest first; it also keeps each one's best rank.

@@ -27,6 +27,7 @@ public partial class RoomService
     public Action<MsgPlayer> Describe;               // fill local, Effects, Skins of the player with this id (at login)
     public Action<MatchRecord, MsgEndRoom> Ending;   // per player at the end, before its record joins Matches: rows' UName/Icon/Sex/Location, levels
     public Func<ulong, uint, bool> Spend;             // voice: take this many coins from the player; false when they do not reach
+    public int HeartBeats { get; private set; }       // ClientHeartBeats received
 
     readonly ServerSettings settings;
     readonly ConcurrentQueue<Action> inbox = new ConcurrentQueue<Action>();

@@ -74,10 +74,10 @@ public class UIInput : MonoBehaviour
         }
     }
 
+    // As NGUI: Start sets value to itself, which redraws the label only if the value changed.
     protected void Start()
     {
         Init();
-        UpdateLabel();
     }
 
     // As NGUI: the label's text at first use becomes the default text.

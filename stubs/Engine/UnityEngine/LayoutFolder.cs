@@ -1,7 +1,7 @@
 // Not part of Unity: reads a layout folder, the stand-in's asset bundle or Resources. <name>.json is a prefab, one
 // GameObject tree {"name","active","pos","scale","components":[{"type":"UILabel","text":"101",...}],"children":[...]}
 // whose component entries set members by name ("@path/from/root" = a reference, "@" = the root); index.json names
-// the blank placeholders {"Texture2D":[...],"Material":[...],"Font":[...],"AudioClip":[...]}. Each asset is loaded
+// the blank placeholders (textures 64x64) {"Texture2D":[...],"Material":[...],"Font":[...],"AudioClip":[...]}. Each asset is loaded
 // once and kept; a prefab is a template that takes no part in the frame loop and is copied by Object.Instantiate.
 using System;
 using System.Collections;
@@ -70,7 +70,7 @@ namespace UnityEngine
                     {
                         if (!cache.TryGetValue(kind + ":" + name, out Object o) || o == null)
                         {
-                            cache[kind + ":" + name] = o = t == typeof(Texture2D) ? new Texture2D(4, 4)
+                            cache[kind + ":" + name] = o = t == typeof(Texture2D) ? new Texture2D(64, 64)
                                 : t == typeof(AudioClip) ? AudioClip.Create(name, 8000, 1, 8000, false, false)
                                 : (Object)Activator.CreateInstance(t, true);
                             o.name = name;

@@ -48,9 +48,13 @@ namespace UnityEngine
 
         public void SetPixels(Color[] colors) { SetPixels(0, 0, width, height, colors); }
 
-        // Fills the block row by row from colors (as many as it holds); pixels outside the texture are skipped.
+        // Fills the block row by row from colors (as Unity, at least blockWidth * blockHeight of them); pixels outside the texture are skipped.
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
+            if (colors.Length < blockWidth * blockHeight)
+            {
+                throw new ArgumentException("Array size must be at least width*height");
+            }
             for (int j = 0; j < blockHeight; j++)
             {
                 for (int i = 0; i < blockWidth; i++)
