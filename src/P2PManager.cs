@@ -79,8 +79,15 @@ public class P2PManager : Singleton<P2PManager>
         if (mUdp != null)
         {
             byte[] buffer;
-            try { buffer = mUdp.EndReceive(ar, ref remote); }
-            catch (Exception) { return; } // a closed socket (Init, StopListen): Unity logs this, .NET would end the process
+            try
+            {
+                buffer = mUdp.EndReceive(ar, ref remote);
+            }
+            catch (Exception)
+            {
+                // The socket was closed (Init, StopListen).
+                return;
+            }
             Singleton<P2PMessageManager>.Instance.RecieveMessage(buffer, remote);
 
             mUdp.BeginReceive(new AsyncCallback(OnRecv), null);
