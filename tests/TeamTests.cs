@@ -4,13 +4,15 @@ using Xunit;
 
 public class TeamTests
 {
-    // A returning player (a saved name: not the first game) on the name screen, logged in to the team server.
+    // A returning player (a saved name and server: not the first game, whose second login drops and redoes
+    // the team connection) on the name screen, logged in to the team server.
     static GameRun Player(GameServer server, string name, params GameRun[] others) => Player(server, name, null, others);
 
     static GameRun Player(GameServer server, string name, string persistent, params GameRun[] others)
     {
         GameRun run = new GameRun(server, persistent);
         run.Call("UnityEngine.PlayerPrefs", "SetString", "PlayerName", name);
+        run.Call("UnityEngine.PlayerPrefs", "SetString", "Server", "501");
         GameRun[] all = others.Append(run).ToArray();
         Assert.True(GameRun.UntilAll(() => run.Pref("ID") != "" && server.Team.IsOnline(Id(run)) && TeamLoggedIn(run) && run.Show().Contains("GameName/Box/Invide"), all));
         // Past the connect's 4-second check, so it does not connect again.
@@ -39,7 +41,7 @@ public class TeamTests
             leader.Do("click Box/Invide");
         Assert.True(GameRun.UntilAll(() => leader.Show().Contains("InvidedPanel/Invide"), all));
         leader.Do("click InvidedPanel/Invide");
-        Assert.True(GameRun.UntilAll(() => friends.All(f => leader.Show().Contains("Account: label \"" + f.Pref("PlayerAccount") + "\"")), all));
+        Assert.True(GameRun.UntilAll(() => friends.All(f => leader.Show().Contains("Account: label \"" + f.Pref("PlayerAccount") + "\"")), all), leader.Show());
         GameRun.WaitAll(0.2f, all);
         string[] rows = leader.Show().Split('\n').Where(l => l.Contains("/Account: label")).ToArray();
         foreach (GameRun f in friends)

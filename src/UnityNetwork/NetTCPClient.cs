@@ -101,7 +101,7 @@ namespace UnityNetwork
 
         void recvNetData()
         {
-            if (!_socket.Connected)
+            if (_socket == null || !_socket.Connected)
             {
                 Close();
                 return;
@@ -172,7 +172,16 @@ namespace UnityNetwork
                     {
                         byte[] data = MessageParse.Write(send);
                         if (data != null)
-                            _socket.Send(data);
+                        {
+                            try
+                            {
+                                _socket.Send(data);
+                            }
+                            catch (System.Exception)
+                            {
+                                Close();
+                            }
+                        }
                     }
                 }
                 else
