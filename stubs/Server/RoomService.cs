@@ -113,35 +113,40 @@ public partial class RoomService
         }
     }
 
-    // Frames: 3-byte LE length (body+2), compress flag, 2-byte LE message number, protobuf body (zlib when flagged).
     void Read(RoomConn c)
     {
         try
         {
-            byte[] head = new byte[6];
-            while (ReadFull(c.Stream, head))
-            {
-                byte[] body = new byte[(head[0] | head[1] << 8 | head[2] << 16) - 2];
-                if (!ReadFull(c.Stream, body))
-                {
-                    break;
-                }
-                if (head[3] != 0)
-                {
-                    body = MessageParse.DecompressData(body);
-                }
-                int no = (short)(head[4] | head[5] << 8);
-                if (incoming.TryGetValue(no, out Type type))
-                {
-                    object msg = RuntimeTypeModel.Default.Deserialize(new MemoryStream(body), null, type);
-                    inbox.Enqueue(() => Handle(c, no, msg));
-                }
-            }
+            ReadFrames(c.Stream, incoming, (no, msg) => inbox.Enqueue(() => Handle(c, no, msg)));
         }
         catch (Exception)
         {
         }
         inbox.Enqueue(() => Leave(c));
+    }
+
+    // Frames: 3-byte LE length (body+2), compress flag, 2-byte LE message number, protobuf body (zlib when flagged).
+    // Hands each message of a known number on until the stream ends.
+    public static void ReadFrames(Stream stream, Dictionary<int, Type> incoming, Action<int, object> handle)
+    {
+        byte[] head = new byte[6];
+        while (ReadFull(stream, head))
+        {
+            byte[] body = new byte[(head[0] | head[1] << 8 | head[2] << 16) - 2];
+            if (!ReadFull(stream, body))
+            {
+                return;
+            }
+            if (head[3] != 0)
+            {
+                body = MessageParse.DecompressData(body);
+            }
+            int no = (short)(head[4] | head[5] << 8);
+            if (incoming.TryGetValue(no, out Type type))
+            {
+                handle(no, RuntimeTypeModel.Default.Deserialize(new MemoryStream(body), null, type));
+            }
+        }
     }
 
     static bool ReadFull(Stream s, byte[] buf)

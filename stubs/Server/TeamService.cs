@@ -120,28 +120,13 @@ public class TeamService
     {
         try
         {
-            byte[] head = new byte[6];
-            while (ReadFull(c.Stream, head))
+            RoomService.ReadFrames(c.Stream, incoming, (no, msg) =>
             {
-                byte[] body = new byte[(head[0] | head[1] << 8 | head[2] << 16) - 2];
-                if (!ReadFull(c.Stream, body))
+                lock (store)
                 {
-                    break;
+                    Handle(c, msg);
                 }
-                if (head[3] != 0)
-                {
-                    body = MessageParse.DecompressData(body);
-                }
-                int no = (short)(head[4] | head[5] << 8);
-                if (incoming.TryGetValue(no, out Type type))
-                {
-                    object msg = RuntimeTypeModel.Default.Deserialize(new MemoryStream(body), null, type);
-                    lock (store)
-                    {
-                        Handle(c, msg);
-                    }
-                }
-            }
+            });
         }
         catch (Exception e) when (!(e is IOException || e is ObjectDisposedException))
         {
@@ -158,18 +143,6 @@ public class TeamService
                 teams.ForEach(t => t.Invited.Remove(c.Account.Id));
             }
         }
-    }
-
-    static bool ReadFull(Stream s, byte[] buf)
-    {
-        for (int n = 0, r; n < buf.Length; n += r)
-        {
-            if ((r = s.Read(buf, n, buf.Length - n)) <= 0)
-            {
-                return false;
-            }
-        }
-        return true;
     }
 
     public bool IsOnline(ulong id)
