@@ -5,11 +5,6 @@ namespace com.google.zxing
     {
         public ResultPoint(float x, float y)
         {
-            X = x;
-            Y = y;
         }
-
-        public float X { get; }
-        public float Y { get; }
     }
 }

@@ -116,12 +116,6 @@ public class EventDelegate
         }
     }
 
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        return Add(list, callback);
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
         return Add(list, callback, false);

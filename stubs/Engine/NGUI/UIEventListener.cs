@@ -4,14 +4,9 @@ using UnityEngine;
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
-    public delegate void BoolDelegate(GameObject go, bool state);
-    public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
     public VoidDelegate onSubmit;
     public VoidDelegate onClick;
-    public BoolDelegate onPress;
-    public BoolDelegate onSelect;
-    public VectorDelegate onDrag;
 
     public void OnSubmit()
     {
@@ -21,21 +16,6 @@ public class UIEventListener : MonoBehaviour
     public void OnClick()
     {
         onClick?.Invoke(gameObject);
-    }
-
-    public void OnPress(bool isPressed)
-    {
-        onPress?.Invoke(gameObject, isPressed);
-    }
-
-    public void OnSelect(bool selected)
-    {
-        onSelect?.Invoke(gameObject, selected);
-    }
-
-    public void OnDrag(Vector2 delta)
-    {
-        onDrag?.Invoke(gameObject, delta);
     }
 
     public static UIEventListener Get(GameObject go)

@@ -1,5 +1,5 @@
-// Stands in for NGUI's UIPlayTween: plays the tweens of a target (its own object by default) of one
-// tween group, and runs onFinished with UIPlayTween.current set once all of them have finished.
+// Stands in for NGUI's UIPlayTween: plays the tweens of its own object of one tween
+// group, and runs onFinished with UIPlayTween.current set once all of them have finished.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,9 +7,7 @@ public class UIPlayTween : MonoBehaviour
 {
     public static UIPlayTween current;
 
-    public GameObject tweenTarget;
     public int tweenGroup = 0;
-    public bool includeChildren = false;
     public bool resetOnPlay = false;
     public bool resetIfDisabled = false;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -19,12 +17,11 @@ public class UIPlayTween : MonoBehaviour
     public void Play(bool forward)
     {
         mActive = 0;
-        GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-        if (!go.activeInHierarchy)
+        if (!gameObject.activeInHierarchy)
         {
             return;
         }
-        UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
+        UITweener[] tweens = gameObject.GetComponents<UITweener>();
         foreach (UITweener tw in tweens)
         {
             if (tw.tweenGroup != tweenGroup)

@@ -10,9 +10,7 @@ public class UIToggle : MonoBehaviour
 
     // Toggles of the same non-zero group are exclusive: turning one on turns the others off.
     public int group = 0;
-    public UIWidget activeSprite;
     public bool startsActive = false;
-    public bool optionCanBeNone = false;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     bool mIsActive = true;
@@ -28,7 +26,7 @@ public class UIToggle : MonoBehaviour
             {
                 startsActive = value;
             }
-            else if (group == 0 || value || optionCanBeNone)
+            else if (group == 0 || value)
             {
                 Set(value);
             }
@@ -84,10 +82,6 @@ public class UIToggle : MonoBehaviour
             }
         }
         mIsActive = state;
-        if (activeSprite != null)
-        {
-            activeSprite.alpha = state ? 1f : 0f;
-        }
         if (current == null)
         {
             current = this;

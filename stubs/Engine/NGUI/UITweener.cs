@@ -6,16 +6,8 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style
-    {
-        Once,
-        Loop,
-        PingPong,
-    }
-
     public static UITweener current;
 
-    public Style style = Style.Once;
     public float delay = 0f;
     public float duration = 1f;
     public int tweenGroup = 0;
@@ -48,16 +40,7 @@ public abstract class UITweener : MonoBehaviour
             return;
         }
         mFactor += amountPerDelta * Time.deltaTime;
-        if (style == Style.Loop && mFactor > 1f)
-        {
-            mFactor -= Mathf.Floor(mFactor);
-        }
-        else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
-        {
-            mFactor = mFactor > 1f ? 2f - mFactor : -mFactor;
-            mAmountPerDelta = -mAmountPerDelta;
-        }
-        if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
+        if (duration == 0f || mFactor > 1f || mFactor < 0f)
         {
             mFactor = Mathf.Clamp01(mFactor);
             OnUpdate(mFactor, true);
@@ -95,11 +78,6 @@ public abstract class UITweener : MonoBehaviour
         Play(true);
     }
 
-    public void PlayReverse()
-    {
-        Play(false);
-    }
-
     public void Play(bool forward)
     {
         mAmountPerDelta = forward ? 1f : -1f;
@@ -128,7 +106,6 @@ public abstract class UITweener : MonoBehaviour
         comp.duration = duration;
         comp.mFactor = 0f;
         comp.mAmountPerDelta = 1f;
-        comp.style = Style.Once;
         comp.enabled = true;
         return comp;
     }

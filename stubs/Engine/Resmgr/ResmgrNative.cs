@@ -8,13 +8,8 @@ public class ResmgrNative : MonoBehaviour
 {
     public class TaskState
     {
-        public int taskCount;
-        public int doneCount;
-
         public void Clear()
         {
-            taskCount = 0;
-            doneCount = 0;
         }
     }
 
@@ -59,7 +54,6 @@ public class ResmgrNative : MonoBehaviour
 
     void Enqueue(Action task)
     {
-        taskState.taskCount++;
         tasks.Enqueue(task);
     }
 
@@ -68,7 +62,6 @@ public class ResmgrNative : MonoBehaviour
         while (tasks.Count > 0)
         {
             Action task = tasks.Dequeue();
-            taskState.doneCount++;
             task();
         }
         if (waiters.Count > 0)

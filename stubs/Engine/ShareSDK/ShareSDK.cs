@@ -1,4 +1,4 @@
-// Stands in for the ShareSDK Unity plugin's ShareSDK class: shares nowhere, keeps what it is given and reports success.
+// Stands in for the ShareSDK Unity plugin's ShareSDK class: shares nowhere, keeps the shares it is given and reports success.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -23,25 +23,13 @@ namespace cn.sharesdk.unity3d
 
     public class ShareSDK
     {
-        public static string AppKey;
-        public static string CallbackObjectName;
-        public static readonly Dictionary<PlatformType, Hashtable> PlatformConfigs = new Dictionary<PlatformType, Hashtable>();
         public static readonly List<KeyValuePair<PlatformType, Hashtable>> Shares = new List<KeyValuePair<PlatformType, Hashtable>>();
 
-        public static void open(string appKey)
-        {
-            AppKey = appKey;
-        }
+        public static void open(string appKey) { }
 
-        public static void setCallbackObjectName(string objectName)
-        {
-            CallbackObjectName = objectName;
-        }
+        public static void setCallbackObjectName(string objectName) { }
 
-        public static void setPlatformConfig(PlatformType type, Hashtable configInfo)
-        {
-            PlatformConfigs[type] = configInfo;
-        }
+        public static void setPlatformConfig(PlatformType type, Hashtable configInfo) { }
 
         public static void shareContent(PlatformType type, Hashtable content, ShareResultEvent resultHandler)
         {

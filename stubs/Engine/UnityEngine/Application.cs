@@ -1,10 +1,9 @@
 // Stands in for Unity's UnityEngine.Application: paths, language and platform as settings, Quit (ends EngineLoop.Run),
-// OpenURL (recorded in openedURLs) and the log callback.
+// OpenURL (opens nothing) and the log callback.
 // Settings: dataPath = env GAME_DATA_PATH or the checkout's assets/ (found above AppContext.BaseDirectory or the current folder by Program.sln);
 // persistentDataPath = env GAME_PERSISTENT_PATH or <temp>/engine-persistent; systemLanguage = env GAME_LANGUAGE or English.
 // Each property's setter overrides; EngineLoop.Reset returns them to env/default.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -17,7 +16,6 @@ namespace UnityEngine
         static SystemLanguage? language;
         static LogCallback callback;
 
-        public static readonly List<string> openedURLs = new List<string>();
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
@@ -67,7 +65,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url)
         {
-            openedURLs.Add(url);
         }
 
         public static void RegisterLogCallback(LogCallback handler)
@@ -86,7 +83,6 @@ namespace UnityEngine
                 Console.Error.WriteLine(type + ": " + message + (type == LogType.Exception ? "\n" + stackTrace : ""));
             }
             callback?.Invoke(message, stackTrace, type);
-            EngineLoop.RaiseLog(message, stackTrace, type);
         }
 
         internal static void Reset()
@@ -94,7 +90,6 @@ namespace UnityEngine
             data = persistent = null;
             language = null;
             callback = null;
-            openedURLs.Clear();
             platform = RuntimePlatform.LinuxPlayer;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             targetFrameRate = -1;

@@ -24,9 +24,6 @@ namespace UnityEngine
         // Set by Application.Quit.
         public static bool QuitRequested => quit;
 
-        // Every log line (Debug.*, exceptions caught by the loop), whatever callback the game registers.
-        public static event Application.LogCallback Logged;
-
         // Runs the action on the loop's thread at the start of the next frame (for input read on another thread).
         public static void Post(Action action)
         {
@@ -139,17 +136,11 @@ namespace UnityEngine
             pendingDestroy.Clear();
             posted.Clear();
             quit = false;
-            Logged = null;
             Time.time = Time.deltaTime = 0;
             Time.frameCount = 0;
             Input.Reset();
             Application.Reset();
             Resources.Reset();
-        }
-
-        internal static void RaiseLog(string condition, string stackTrace, LogType type)
-        {
-            Logged?.Invoke(condition, stackTrace, type);
         }
 
         // A method by name, private ones and those of base classes too: with a value, one taking one

@@ -32,7 +32,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-        public int layer { get; set; }
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public Collider collider => GetComponent<Collider>();

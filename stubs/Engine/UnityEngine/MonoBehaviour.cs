@@ -38,25 +38,6 @@ namespace UnityEngine
             return EngineLoop.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in EngineLoop.coroutines)
-            {
-                if (c.routine == routine)
-                {
-                    c.done = true;
-                }
-            }
-        }
-
         public void StopAllCoroutines()
         {
             EngineLoop.StopCoroutines(this);

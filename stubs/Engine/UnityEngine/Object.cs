@@ -63,15 +63,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            EngineLoop.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
         public static Object Instantiate(Object original)
         {
             return Clone(original, false, default, default);
@@ -112,7 +103,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject s, Transform parent, Dictionary<Object, Object> map)
         {
-            var d = new GameObject(s.name, true) { active = s.active, layer = s.layer };
+            var d = new GameObject(s.name, true) { active = s.active };
             map[s] = d;
             map[s.transform] = d.transform;
             d.transform.localPosition = s.transform.localPosition;

@@ -10,7 +10,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -19,15 +18,6 @@ namespace UnityEngine
         static string loadedFrom;
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
-
-        // Drops the in-memory copy; the next call loads the file again (also done when persistentDataPath changes).
-        public static void Reload()
-        {
-            lock (gate)
-            {
-                values = null;
-            }
-        }
 
         static Dictionary<string, object> Values
         {
@@ -44,7 +34,6 @@ namespace UnityEngine
                 {
                     Store s = JsonSerializer.Deserialize<Store>(File.ReadAllText(file));
                     foreach (var kv in s.ints) values[kv.Key] = kv.Value;
-                    foreach (var kv in s.floats) values[kv.Key] = kv.Value;
                     foreach (var kv in s.strings) values[kv.Key] = kv.Value;
                 }
                 return values;
@@ -74,7 +63,6 @@ namespace UnityEngine
             foreach (var kv in Values)
             {
                 if (kv.Value is int i) s.ints[kv.Key] = i;
-                else if (kv.Value is float f) s.floats[kv.Key] = f;
                 else s.strings[kv.Key] = (string)kv.Value;
             }
             Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));
@@ -83,12 +71,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
         public static int GetInt(string key) { return Get(key, 0); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return Get(key, ""); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static bool HasKey(string key)
@@ -96,26 +81,6 @@ namespace UnityEngine
             lock (gate)
             {
                 return Values.ContainsKey(key);
-            }
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (gate)
-            {
-                if (Values.Remove(key))
-                {
-                    Write();
-                }
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (gate)
-            {
-                Values.Clear();
-                Write();
             }
         }
 

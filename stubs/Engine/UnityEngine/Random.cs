@@ -4,13 +4,6 @@ namespace UnityEngine
     public sealed class Random
     {
         static System.Random rng = new System.Random();
-        static int currentSeed;
-
-        public static int seed
-        {
-            get { return currentSeed; }
-            set { currentSeed = value; rng = new System.Random(value); }
-        }
 
         public static float value { get { lock (rng) { return (float)rng.NextDouble(); } } }
 

@@ -15,13 +15,5 @@ namespace UnityEngine
 
         public static int width { get { return w; } }
         public static int height { get { return h; } }
-        public static bool fullScreen { get; set; }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            w = width;
-            h = height;
-            fullScreen = fullscreen;
-        }
     }
 }

@@ -29,13 +29,6 @@ namespace UnityEngine
             pixels = new Color[w * h];
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = ((x % width) + width) % width;
-            y = ((y % height) + height) % height;
-            return pixels[y * width + x];
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < width && y < height)
