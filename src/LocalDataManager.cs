@@ -66,10 +66,10 @@ public class LocalDataManager
         }
     }
 
-    public static int AttentionNum { get { return attentionNum; } set { attentionNum = value; PlayerPrefs.SetInt(Attention, 0); } }
-    public static int FansNum { get { return fansNum; } set { fansNum = value; PlayerPrefs.SetInt(Fans, 0); } }
-    public static int EnemyNum { get { return enemyNum; } set { enemyNum = value; PlayerPrefs.SetInt(Enemy, 0); } }
-    public static int PraiseNum { get { return praiseNum; } set { praiseNum = value; PlayerPrefs.SetInt(Praise, 0); } }
+    public static int AttentionNum { get { return attentionNum; } set { attentionNum = value; PlayerPrefs.SetInt(Attention, value); } }
+    public static int FansNum { get { return fansNum; } set { fansNum = value; PlayerPrefs.SetInt(Fans, value); } }
+    public static int EnemyNum { get { return enemyNum; } set { enemyNum = value; PlayerPrefs.SetInt(Enemy, value); } }
+    public static int PraiseNum { get { return praiseNum; } set { praiseNum = value; PlayerPrefs.SetInt(Praise, value); } }
 
     /// <summary>
     /// True until a player name has been saved.

@@ -1023,6 +1023,7 @@ public class NetworkUpdater : MonoBehaviour
         SoundManager.instance.PlayEvent(SoundType.End, true, 1);
         PlayerManager.instance.StartCoroutine(PlayerManager.instance.GameOver(true));
         NetManager.instance.Disconnect(true);
+        NetManager.instanceTeam.Disconnect(true);
 
         MessageBoxUIPanel.instance.Open(LanguageManager.GetLanguage("701"));
     }

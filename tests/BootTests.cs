@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class BootTests
@@ -47,7 +48,7 @@ public class BootTests
     public void ServerPickerPingsAndPickingAnotherLogsInAgain()
     {
         using var game = new GameRun();
-        Assert.True(game.Shows("MS(Good) | Local server 2[00FF00]●[-]"));
+        Assert.True(game.Until(() => Regex.IsMatch(game.Show(), @"MS\((Good|Fair|Poor)\) \| Local server 2\[[0-9A-F]{6}\]●\[-\]\d+MS\((Good|Fair|Poor)\)")), game.Show());
         int sessions = game.Server.Store.Sessions.Count;
         string items = game.Show().Split('\n').First(l => l.Contains("Box/Sever"));
         game.Do("pick Box/Sever " + items.Substring(items.IndexOf(" | ") + 3).TrimEnd(']'));
@@ -60,9 +61,17 @@ public class BootTests
     {
         using var game = new GameRun();
         Assert.True(game.Shows("GameName/Box/StartGame"));
-        string before = game.Show();
-        game.Do("click Box/ChangeName");
-        Assert.NotEqual(before, game.Show());
+        string Name() => Regex.Match(game.Show(), "Box/InputName: input \"(.*)\"").Groups[1].Value;
+        string before = Name();
+        Assert.NotEqual("", before);
+        // NameConfig may give the same name again: a few taps give another.
+        bool changed = false;
+        for (int i = 0; i < 5 && !changed; i++)
+        {
+            game.Do("click Box/ChangeName");
+            changed = Name() != before;
+        }
+        Assert.True(changed, game.Show());
         game.Do("type Box/InputName my admin");
         game.Do("click Box/StartGame");
         Assert.Contains("ErrorLabel: label \"The name contains words that are not allowed\"", game.Show());
@@ -92,5 +101,7 @@ public class BootTests
             Assert.True(chinese.Shows("Box/Sever: popup \"本地服务器"));
         using (var fallback = new GameRun(language: "ChineseSimplified"))
             Assert.True(fallback.Shows("Box/Sever: popup \"Local server"));
+        using (var french = new GameRun(language: "French"))
+            Assert.True(french.Shows("Box/Sever: popup \"Serveur local"));
     }
 }

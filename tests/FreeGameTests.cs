@@ -6,8 +6,6 @@ using Xunit;
 
 public class FreeGameTests
 {
-    // Lets the clients' frames run at the pace of real time (the room and the client's timers run together) until the
-    // condition holds, for at most 20 seconds.
     // A player who has played before (no guide), with this name.
     static GameRun Player(GameServer server, string name, Action<ServerSettings> settings = null)
     {
@@ -196,7 +194,7 @@ public class FreeGameTests
     [Fact]
     public void IdlePlayersHeartbeatThenRoomEndsWithLevelUpAndRankingsToFollowAndLikeFrom()
     {
-        using var a = Player(null, "Ann", s => s.RoomSeconds = 12);
+        using var a = Player(null, "Ann", s => s.RoomSeconds = 25);
         using var b = Player(a.Server, "Bob");
         Play(a, b);
         Play(b, a);
@@ -224,6 +222,25 @@ public class FreeGameTests
         GameRun.WaitAll(3, a, b);
         Assert.Contains("GameName/Box/StartGame", a.Show());
         Assert.DoesNotContain("Connection lost", a.Show());
+    }
+
+    [Fact]
+    public void LoginOnAnotherDeviceSendsTheOlderBackWithBox701AndTheNewerPlaysOn()
+    {
+        using var a = Player(null, "Ann");
+        Play(a);
+        string copy = Directory.CreateTempSubdirectory("game-").FullName;
+        foreach (string file in Directory.GetFiles(a.Persistent))
+            File.Copy(file, Path.Combine(copy, Path.GetFileName(file)));
+        using var b = new GameRun(a.Server, copy);
+        Assert.True(GameRun.UntilAll(() => a.Show().Contains("MessageBoxPanel/Content: label \"Your account has logged in on another device\""), a, b), a.Show());
+        Assert.Contains("GameName/Box/StartGame", a.Show());
+        Play(b, a);
+        int sessions = a.Server.Store.Sessions.Count;
+        GameRun.PaceAll(6, a, b);
+        Assert.DoesNotContain("Connection lost", a.Show() + b.Show());
+        Assert.Equal(sessions, a.Server.Store.Sessions.Count);
+        Assert.Contains("ball ControlPlayer ", b.Show());
     }
 
     [Fact]

@@ -135,6 +135,12 @@ public sealed class GameRun : IDisposable
         return condition();
     }
 
+    /// <summary>Lets the clients' frames run at the pace of real time for the given seconds.</summary>
+    public static void PaceAll(float seconds, params GameRun[] runs)
+    {
+        Pace(() => false, seconds, runs);
+    }
+
     public bool Until(Func<bool> condition, float seconds = 30)
     {
         return Pace(condition, seconds, new[] { this });

@@ -9,7 +9,6 @@ using Xunit;
 
 public class PersonalCenterTests
 {
-    // Lets the frames run until the condition holds, for at most 20 real seconds (replies and the room come in real time).
     static bool Sees(GameRun g, string text) => g.Until(() => g.Show().Contains(text));
 
     // A player who has played before (GameName shows Anchor), logged in as a guest.
@@ -109,7 +108,7 @@ public class PersonalCenterTests
         g.Do("type Group/MessageInput the admin");
         g.Do("submit Group/MessageInput");
         Assert.True(Sees(g, "PopItem/Label: label \"The name contains words that are not allowed\""));
-        g.Wait(1);
+        GameRun.PaceAll(2, g);
         Assert.Equal("off to eat", Me(g).Sign);
     }
 

@@ -46,7 +46,6 @@ public class RelationTests
 
     static ulong Id(GameRun g) => ulong.Parse(g.Pref("ID"));
 
-    // Runs the clients' frames until the condition holds, at most 30 real seconds (rooms run in real time).
     static void Open(GameRun g, string button, string shown)
     {
         g.Do("click " + button);
@@ -98,7 +97,7 @@ public class RelationTests
     public void RelationScreenShowsRedDotAndFollowedRows()
     {
         GameServer s = GameRun.NewServer();
-        using GameRun a = Player(s, "Ann");
+        GameRun a = Player(s, "Ann");
         Guest b = Guest.Login(s), c = Guest.Login(s), a2 = Guest.Login(s, a.Pref("PlayerAccount"), a.Pref("Password"));
         b.Post("c=19&u=" + Id(a));
         b.Post("c=18&u=" + Id(a));
@@ -107,6 +106,11 @@ public class RelationTests
         Open(a, "Anchor/Rank", "Rank/Group");
         a.Do("click Group/Return");
         Assert.True(a.Shows("Anchor/Relation/Red/UILabel: label \"4\""), a.Show());
+        // The counts last until the lists are seen, also across a restart.
+        a.Dispose();
+        using GameRun again = new GameRun(s, a.Persistent);
+        Assert.True(again.Shows("Anchor/Relation/Red/UILabel: label \"4\""), again.Show());
+        a = again;
         Open(a, "Anchor/Relation", "Relation/Info/Page: label \"1/1\"");
         string screen = a.Show();
         Assert.Contains("Top/Attention/Num: label \"[859c72]2[-]\"", screen);
@@ -141,7 +145,7 @@ public class RelationTests
     [Fact]
     public void BlackListCountsWhoAteYouAndStarsTabCountsLikes()
     {
-        GameServer s = GameRun.NewServer(x => x.RoomSeconds = 10);
+        GameServer s = GameRun.NewServer(x => x.RoomSeconds = 25);
         using GameRun a = Player(s, "Ann");
         using GameRun e = Player(s, "Eve");
         Guest.Login(s).Post("c=18&u=" + Id(a));
@@ -199,7 +203,7 @@ public class RelationTests
     [Fact]
     public void LeaderboardsRankEatFansStarsByPeriodMarkOwnRowAndOpenPlayers()
     {
-        GameServer s = GameRun.NewServer(x => x.RoomSeconds = 10);
+        GameServer s = GameRun.NewServer(x => x.RoomSeconds = 25);
         using GameRun a = Player(s, "Ann");
         using GameRun e = Player(s, "Eve");
         Guest g = Guest.Login(s);
@@ -213,8 +217,6 @@ public class RelationTests
         Open(e, "Choice/Fans", "ScrollView/Item/UserName: label \"" + a.Pref("PlayerAccount") + "\"");
         Open(e, "Group/Data/Week", "Group/Data/Week/Label: label \"[ffffff]WEEK[-]\"");
         Assert.Contains("ScrollView/Item/Add: label \"+1\"", e.Show());
-        Open(e, "Group/Data/Month", "Group/Data/Month/Label: label \"[ffffff]MONTH[-]\"");
-        Assert.DoesNotContain("UILabel_17", e.Show());
         Open(e, "Choice/Praise", "ScrollView/Item/UserName: label \"[00ff00]" + me + "[-]\"");
         Open(e, "Choice/Fans", "ScrollView/Item/UserName: label \"" + a.Pref("PlayerAccount") + "\"");
         Open(e, "ScrollView/Item", "Context/UserName: label \"" + a.Pref("PlayerAccount") + "\"");

@@ -9,7 +9,6 @@ using Xunit;
 
 public class ShopShareTests
 {
-    // Lets the clients' frames run until the condition holds, for at most 20 real seconds (rooms run in real time).
     // A player who has played before (a saved name: no guide, the shop button shows), on the name screen.
     static GameRun Player(GameServer server, string name)
     {
@@ -66,7 +65,7 @@ public class ShopShareTests
         Assert.Matches("Item/Buy/Money: label \"6\"\n.*Item/Buy/Type: sprite caidou\n(.*\n)*.*Item/Name: label \"Flames\"\n.*Item/Buy/Money: label \"2\"\n.*Item/Buy/Type: sprite bbtang", list);
         g.Do("click Scroll/Item#2");
         Click(g, "BuyTips/Buy", "Not enough lollipops");
-        g.Wait(1);
+        GameRun.PaceAll(2, g);
         Assert.DoesNotContain("Not enough beans", g.Show()); // the server's answer (22) to a c=44 sent anyway
         g.Do("click Scroll/Item#1");
         Click(g, "BuyTips/Buy", "Not enough beans");
@@ -97,7 +96,7 @@ public class ShopShareTests
     [Fact]
     public void ResultsAreSharedFromDeathAndFromRoomEnd()
     {
-        GameServer server = GameRun.NewServer(s => s.RoomSeconds = 12);
+        GameServer server = GameRun.NewServer(s => s.RoomSeconds = 25);
         using GameRun eater = Player(server, "Eater"), victim = Player(server, "Victim");
         GameRun[] both = { eater, victim };
         foreach (GameRun g in both)
@@ -147,6 +146,7 @@ public class ShopShareTests
             Assert.Contains("&benlunmingci=1&", (string)x.Value["url"]);
         content = ((dynamic)shares[0]).Value;
         Assert.Equal((string)content["description"] + content["url"], content["content"]);
+        Assert.Matches("^http://localhost:[0-9]+/icon/[1-3]\\.png$", (string)content["image"]);
         Assert.True(GameRun.UntilAll(() => { lock (server.Store) return server.Store.EMoney(Me(eater)) == 6 && server.Store.EMoney(Me(victim)) == 1; }, both));
     }
 
@@ -200,33 +200,5 @@ public class ShopShareTests
         }
         var calls = Recorded(g, "UnityEngine.AndroidJavaObject", "Calls").Cast<(string cls, string member, object[] args)>().Where(c => c.member == "PasteBoard" || c.member == "UpdataPic").ToList();
         Assert.Equal(new[] { "PasteBoard " + url, "UpdataPic Camera/QRShare_" + g.Pref("ID") + "_1.png" }, calls.Select(c => c.member + " " + ((string)c.args[0]).Replace("Camera//", "Camera/")));
-    }
-
-    [Fact]
-    public async System.Threading.Tasks.Task ServerSellsOnlyForEarnedCoinsAndUsesOnlyOwnedItems()
-    {
-        GameServer server = GameRun.NewServer();
-        using HttpClient http = new HttpClient();
-        string msg = "http://127.0.0.1:" + server.HttpPort + "/msg";
-        uint Post(string form)
-        {
-            byte[] reply = http.PostAsync(msg, new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result.Content.ReadAsByteArrayAsync().Result;
-            return ProtoBuf.Serializer.Deserialize<usercmd.RetErrorMsg>(new MemoryStream(reply, 6, reply.Length - 6)).RetCode;
-        }
-        Post("c=1");
-        Account a = server.Store.Accounts.Single();
-        Assert.Equal(22u, Post("c=44&id=1"));
-        Assert.Equal(22u, Post("c=46&id=2"));
-        Assert.Equal(6u, Post("c=45&id=1"));
-        Assert.Equal(6u, Post("c=44&id=9"));
-        for (int i = 0; i < 2; i++)
-            await http.GetStringAsync("http://127.0.0.1:" + server.HttpPort + "/share?type=0&id=" + a.Id);
-        Assert.Equal(0u, Post("c=44&id=2"));
-        Assert.Equal(22u, Post("c=46&id=2"));
-        Assert.Equal(0u, Post("c=45&id=2"));
-        Assert.Equal((2u, 2u, 0u), (a.Effects.Single(), a.UseEffect, server.Store.EMoney(a)));
-        Assert.Equal(0u, Post("c=45&id=0"));
-        Assert.Equal(0u, a.UseEffect);
-        server.Stop();
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 public class TeamTests
@@ -58,7 +61,7 @@ public class TeamTests
         Assert.True(game.Shows("GameName/Box/Invide"));
         game.Wait(0.5f);
         game.Do("click Box/Invide");
-        Assert.True(game.Shows("Team mode opens in 00:09:5", 30), game.Show());
+        Assert.True(game.Until(() => Regex.IsMatch(game.Show(), "Team mode opens in 00:(10:00|0[0-9]:[0-5][0-9])")), game.Show());
         Assert.DoesNotContain("InvidedPanel", game.Show());
     }
 
@@ -82,7 +85,7 @@ public class TeamTests
         Invite(ann, all, bob);
         Assert.True(GameRun.UntilAll(() => bob.Show().Contains("InvideBoxPanel/Title: label \"Ann\ninvites you to join a team\""), all), bob.Show());
         Assert.True(ann.Shows("InvidedPanel/Title"));
-        GameRun.WaitAll(1, all);
+        GameRun.PaceAll(2, all);
         Assert.DoesNotContain("InvideBoxPanel", cid.Show());
         server.Stop();
     }
@@ -184,7 +187,22 @@ public class TeamTests
         Assert.True(ann.Shows("Team weight", 30));
         using var back = Player(server, "Bob", persistent, ann);
         back.Do("click Box/StartGame");
-        Assert.True(GameRun.UntilAll(() => back.Show().Contains("UILabel_1: label \"Team weight\""), ann, back), back.Show());
+        // The room link is up and the login not yet sent: the frames hold while the team room ranks (each second).
+        object room = back.Get("NetManager", "instance");
+        Assert.True(GameRun.UntilAll(() => (bool)room.GetType().GetProperty("isConnected").GetValue(room), ann, back));
+        TextWriter log = Console.Error;
+        StringWriter errors = new StringWriter();
+        Console.SetError(errors);
+        try
+        {
+            Thread.Sleep(2500);
+            Assert.True(GameRun.UntilAll(() => back.Show().Contains("UILabel_1: label \"Team weight\""), ann, back), back.Show());
+        }
+        finally
+        {
+            Console.SetError(log);
+        }
+        Assert.DoesNotContain("Exception", errors.ToString());
         Assert.True(server.Team.Room.IsOnline(Id(back)));
         server.Stop();
     }

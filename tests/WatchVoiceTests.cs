@@ -10,7 +10,6 @@ using Xunit;
 
 public class WatchVoiceTests
 {
-    // Lets every client's frames run until the condition holds, for at most 20 real seconds (replies come in real time).
     // The name screens, once the boots' logins (HTTP, team server) are done.
     static void Ready(params GameRun[] runs)
     {
@@ -139,9 +138,9 @@ public class WatchVoiceTests
 
         b.Do("click Info/Micing");
         Assert.Contains("Info/Micing/Not", b.Show());
-        GameRun.WaitAll(0.5f, a, b);
+        GameRun.PaceAll(1.5f, a, b);
         int heard = Heard(b);
-        GameRun.WaitAll(1, a, b);
+        GameRun.PaceAll(1.5f, a, b);
         Assert.Equal(heard, Heard(b));
         b.Do("click Info/Micing");
         Assert.DoesNotContain("Info/Micing/Not", b.Show());

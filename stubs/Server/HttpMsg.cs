@@ -19,10 +19,6 @@ public partial class HttpService
                 return other == null ? Err(11) : Frame(13, Detail(other, me));
             case 14:
                 return other == null ? Err(11) : Frame(14, MatchList(other));
-            case 15:
-                me.Sex = UInt(q["s"]);
-                me.ShowPos = q["pos"] != "0";
-                return Ok;
             case 17:
                 if (other != me)
                 {
@@ -72,8 +68,6 @@ public partial class HttpService
                 return Frame(23, BlackList(me));
             case 26:
                 return Err(SetAccount(me, q));
-            case 27:
-                return ValidPassword(q["p"]) ? Set(() => me.Password = q["p"]) : Err(6);
             case 28:
                 return Frame(28, RelationStat(me));
             case 29:

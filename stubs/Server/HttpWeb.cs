@@ -1,4 +1,4 @@
-// Part of a plain stand-in for the game's servers: the web addresses GameConfig names (short URLs, share report, share icons, QR share and download pages).
+// Part of a plain stand-in for the game's servers: the web addresses GameConfig names (short URLs, share report, QR share page).
 using System;
 using System.Collections.Specialized;
 using System.Linq;
@@ -51,20 +51,6 @@ public partial class HttpService
             store.ShareRewards.Add(new Mark { From = 0, To = a.Id, Time = DateTime.UtcNow });
             type = "text/html; charset=utf-8";
             text = "<html><body><p>" + WebUtility.HtmlEncode(a.Name) + " invites you to play.</p></body></html>";
-        }
-        else if (path.StartsWith("/icon/") && path.EndsWith(".png") && uint.TryParse(path[6..^4], out uint n) && n > 0)
-        {
-            // SHARE_ICON: share icon n, a plain square whose shade tells the icons apart.
-            type = "image/png";
-            using System.IO.MemoryStream png = new System.IO.MemoryStream();
-            new StbImageWriteSharp.ImageWriter().WritePng(Enumerable.Repeat((byte)(255 - n * 40 % 256), 64 * 64).ToArray(), 64, 64, StbImageWriteSharp.ColorComponents.Grey, png);
-            return png.ToArray();
-        }
-        else if (path == "/download")
-        {
-            // DOWNLOAD_URL with a shared round's figures.
-            type = "text/html; charset=utf-8";
-            text = "<html><body>" + string.Concat(q.AllKeys.Where(k => k != null).Select(k => "<p>" + WebUtility.HtmlEncode(k) + ": " + WebUtility.HtmlEncode(q[k]) + "</p>")) + "</body></html>";
         }
         return text == null ? null : Encoding.UTF8.GetBytes(text);
     }

@@ -16,13 +16,12 @@ public class GameServer
     public DateTime Started { get; } = DateTime.UtcNow;
     public int HttpPort => Http.Port;
     public int RoomPort => Room.Port;
-    // The team and voice services set the ports they bound here.
+    // The team service sets the port it bound here.
     public int TeamPort { get; set; }
-    public int VoicePort { get; set; }
 
     public static GameServer Start(ServerSettings s)
     {
-        GameServer g = new GameServer { Settings = s, TeamPort = s.TeamPort, VoicePort = s.VoicePort };
+        GameServer g = new GameServer { Settings = s, TeamPort = s.TeamPort };
         g.Store = new Store(s);
         g.Room = new RoomService(s);
         g.Store.Room = g.Room;
@@ -106,7 +105,7 @@ public static class Program
     public static int Main(string[] args)
     {
         GameServer g = GameServer.Start(ServerSettings.Parse(args));
-        Console.WriteLine("http 127.0.0.1:" + g.HttpPort + "  room 127.0.0.1:" + g.RoomPort + "  team 127.0.0.1:" + g.TeamPort + "  voice 127.0.0.1:" + g.VoicePort);
+        Console.WriteLine("http 127.0.0.1:" + g.HttpPort + "  room 127.0.0.1:" + g.RoomPort + "  team 127.0.0.1:" + g.TeamPort + "  voice 127.0.0.1:" + g.Room.VoicePort);
         ManualResetEventSlim stop = new ManualResetEventSlim();
         Console.CancelKeyPress += (o, e) => { e.Cancel = true; stop.Set(); };
         AppDomain.CurrentDomain.ProcessExit += (o, e) => stop.Set();

@@ -143,8 +143,9 @@ public partial class RoomService
             }
             if (self.Conn != null && self.Conn != c)
             {
+                // Logged in elsewhere: the older client is told 21 and closes its link.
                 self.Conn.Ended = true;
-                self.Conn.Close();
+                self.Conn.Send(25, new RetErrorMsg { RetCode = 21 });
             }
             self.Conn = c;
             c.Player = self;

@@ -32,7 +32,7 @@ public partial class RoomService
         RetTeamRankList top = new RetTeamRankList { EndTime = SecondsLeft };
         top.Teams.AddRange(players.Values.GroupBy(p => TeamOf(p.Id)).Where(g => g.Key > 0)
             .Select(g => new RetTeamRankList.TeamRank { Tname = g.Key, Num = (uint)g.Sum(p => p.Weight) }).OrderByDescending(t => t.Num));
-        foreach (RoomConn c in Live)
+        foreach (RoomConn c in Live.Where(o => o.Player != null || o.Watching != null))
         {
             top.WatchNum = Watchers(c.Player ?? c.Watching);
             c.Send((int)cmd.RETTEAMTOP, top);

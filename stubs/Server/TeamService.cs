@@ -173,7 +173,9 @@ public class TeamService
             TeamConn old = Online(a.Id);
             if (old != null && old != c)
             {
-                old.Tcp.Close();
+                // Logged in elsewhere: the older client is told 21 and closes its link; the server no longer hears it.
+                old.Send(9, new RetErrorCmd { RetCode = 21 });
+                old.Account = null;
                 conns.Remove(old);
             }
             c.Account = a;
