@@ -94,7 +94,18 @@ public partial class RoomService
 
     void Accept()
     {
-        while (running)
+        AcceptAll(listener, () => running, "room-conn", tcp =>
+        {
+            RoomConn c = new RoomConn { Tcp = tcp, Stream = tcp.GetStream() };
+            inbox.Enqueue(() => conns.Add(c));
+            Read(c);
+        });
+    }
+
+    // Takes connections until the listener stops; each is read on a thread of its own.
+    public static void AcceptAll(TcpListener listener, Func<bool> running, string name, Action<TcpClient> read)
+    {
+        while (running())
         {
             TcpClient tcp;
             try
@@ -107,9 +118,7 @@ public partial class RoomService
             }
             tcp.NoDelay = true;
             tcp.SendTimeout = 3000;
-            RoomConn c = new RoomConn { Tcp = tcp, Stream = tcp.GetStream() };
-            inbox.Enqueue(() => conns.Add(c));
-            new Thread(() => Read(c)) { IsBackground = true, Name = "room-conn" }.Start();
+            new Thread(() => read(tcp)) { IsBackground = true, Name = name }.Start();
         }
     }
 

@@ -98,22 +98,7 @@ public class TeamService
 
     void Accept()
     {
-        while (running)
-        {
-            TcpClient tcp;
-            try
-            {
-                tcp = listener.AcceptTcpClient();
-            }
-            catch
-            {
-                return;
-            }
-            tcp.NoDelay = true;
-            tcp.SendTimeout = 3000;
-            TeamConn c = new TeamConn { Tcp = tcp, Stream = tcp.GetStream() };
-            new Thread(() => Read(c)) { IsBackground = true, Name = "team-conn" }.Start();
-        }
+        RoomService.AcceptAll(listener, () => running, "team-conn", tcp => Read(new TeamConn { Tcp = tcp, Stream = tcp.GetStream() }));
     }
 
     void Read(TeamConn c)
