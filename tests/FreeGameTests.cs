@@ -6,20 +6,11 @@ using Xunit;
 
 public class FreeGameTests
 {
-    // A player who has played before (no guide), with this name.
-    static GameRun Player(GameServer server, string name, Action<ServerSettings> settings = null)
-    {
-        string dir = Directory.CreateTempSubdirectory("game-").FullName;
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"strings\":{\"PlayerName\":\"" + name + "\"}}");
-        return new GameRun(server, dir, settings: settings);
-    }
-
     // The name screen, once the background logins (account, team server) are done, as a player takes a moment.
     static void NameScreen(GameRun g, params GameRun[] others)
     {
-        object team = g.Get("NetManager", "instanceTeam");
         Assert.True(g.Until(() => g.Show().Contains("GameName/Box/StartGame"), 30));
-        Assert.True(GameRun.UntilAll(() => (bool)team.GetType().GetProperty("isConnectedLoginOK").GetValue(team), others.Append(g).ToArray()), g.Show());
+        Assert.True(GameRun.UntilAll(() => g.TeamLoggedIn, others.Append(g).ToArray()), g.Show());
     }
 
     // From the name screen into the room.
@@ -77,8 +68,8 @@ public class FreeGameTests
     [Fact]
     public void TwoPlayersStartFreeGamesInOneRoomAndSeeEachOther()
     {
-        using var a = Player(null, "Ann");
-        using var b = Player(a.Server, "Bob");
+        using var a = GameRun.Returning(null, "Ann");
+        using var b = GameRun.Returning(a.Server, "Bob");
         Play(a, b);
         Assert.Contains("ball ControlFood ", a.Show());
         Play(b, a);
@@ -91,7 +82,7 @@ public class FreeGameTests
     [Fact]
     public void StickAndArrowKeysSteerTheBall()
     {
-        using var g = Player(null, "Ann");
+        using var g = GameRun.Returning(null, "Ann");
         Play(g);
         var start = Ball(g);
         float side = start.x < 50 ? 1 : -1;
@@ -109,7 +100,7 @@ public class FreeGameTests
     [Fact]
     public void EatingFoodItIsSteeredToGrowsTheWeight()
     {
-        using var g = Player(null, "Ann");
+        using var g = GameRun.Returning(null, "Ann");
         Play(g);
         string weight = Label(g, "Info/Sprite/SelfWight");
         var at = Ball(g);
@@ -125,7 +116,7 @@ public class FreeGameTests
     [Fact]
     public void FeedButtonSpitsMassAndSpaceSplits()
     {
-        using var g = Player(null, "Ann");
+        using var g = GameRun.Returning(null, "Ann");
         Play(g);
         string weight = Label(g, "Info/Sprite/SelfWight");
         g.Do("click Skills/DevideButton");
@@ -138,7 +129,7 @@ public class FreeGameTests
     [Fact]
     public void HudShowsTopListCountdownAndWeightAndTheRankTapHidesTheList()
     {
-        using var g = Player(null, "Ann");
+        using var g = GameRun.Returning(null, "Ann");
         Play(g);
         Assert.True(GameRun.UntilAll(() => Label(g, "Info/Rank/rank/Label 1/Label") == "Ann", g), g.Show());
         Assert.Equal("Weight", Label(g, "Info/Sprite/UILabel_1"));
@@ -156,7 +147,7 @@ public class FreeGameTests
     [Fact]
     public void NewsTickerTellsWhoLeads()
     {
-        using var g = Player(null, "Ann");
+        using var g = GameRun.Returning(null, "Ann");
         Play(g);
         Assert.True(GameRun.UntilAll(() => g.Show().Contains("PopItem/Label: label \"Ann is now first!\""), g), g.Show());
     }
@@ -164,8 +155,8 @@ public class FreeGameTests
     [Fact]
     public void EatenPlayerSeesResultThenRestartBringsThemBackRenamed()
     {
-        using var a = Player(null, "Ann", s => s.RoomSeconds = 120);
-        using var b = Player(a.Server, "Bob");
+        using var a = GameRun.Returning(null, "Ann", s => s.RoomSeconds = 120);
+        using var b = GameRun.Returning(a.Server, "Bob");
         Play(a, b);
         Play(b, a);
         b.Do("key W");
@@ -194,8 +185,8 @@ public class FreeGameTests
     [Fact]
     public void IdlePlayersHeartbeatThenRoomEndsWithLevelUpAndRankingsToFollowAndLikeFrom()
     {
-        using var a = Player(null, "Ann", s => s.RoomSeconds = 25);
-        using var b = Player(a.Server, "Bob");
+        using var a = GameRun.Returning(null, "Ann", s => s.RoomSeconds = 25);
+        using var b = GameRun.Returning(a.Server, "Bob");
         Play(a, b);
         Play(b, a);
         Assert.True(GameRun.UntilAll(() => a.Show().Contains("GameResultRank/") && b.Show().Contains("GameResultRank/"), a, b), a.Show());
@@ -227,7 +218,7 @@ public class FreeGameTests
     [Fact]
     public void LoginOnAnotherDeviceSendsTheOlderBackWithBox701AndTheNewerPlaysOn()
     {
-        using var a = Player(null, "Ann");
+        using var a = GameRun.Returning(null, "Ann");
         Play(a);
         string copy = Directory.CreateTempSubdirectory("game-").FullName;
         foreach (string file in Directory.GetFiles(a.Persistent))
@@ -246,7 +237,7 @@ public class FreeGameTests
     [Fact]
     public void LostRoomConnectionReturnsToNameAndLogsInAgain()
     {
-        using var g = Player(null, "Ann");
+        using var g = GameRun.Returning(null, "Ann");
         Play(g);
         int sessions = g.Server.Store.Sessions.Count;
         g.Server.Room.Stop();

@@ -63,6 +63,28 @@ public sealed class GameRun : IDisposable
         Call("Boot", "Scene");
     }
 
+    /// <summary>
+    /// A player who has played on this device before: a fresh persistentDataPath that holds the saved name and,
+    /// when given, the saved server.
+    /// </summary>
+    public static GameRun Returning(GameServer server, string name, Action<ServerSettings> settings = null, string savedServer = null)
+    {
+        string dir = Directory.CreateTempSubdirectory("game-").FullName;
+        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"strings\":{\"PlayerName\":\"" + name + "\""
+            + (savedServer == null ? "" : ",\"Server\":\"" + savedServer + "\"") + "}}");
+        return new GameRun(server, dir, settings: settings);
+    }
+
+    /// <summary>The login's last step, the team server's, is done.</summary>
+    public bool TeamLoggedIn
+    {
+        get
+        {
+            object team = Get("NetManager", "instanceTeam");
+            return (bool)team.GetType().GetProperty("isConnectedLoginOK").GetValue(team);
+        }
+    }
+
     public Type Type(string name)
     {
         return client.Select(a => a.GetType(name)).First(t => t != null);

@@ -14,9 +14,7 @@ public class PersonalCenterTests
     // A player who has played before (GameName shows Anchor), logged in as a guest.
     static GameRun Player()
     {
-        string dir = Directory.CreateTempSubdirectory("game-").FullName;
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"strings\":{\"PlayerName\":\"Mel\"}}");
-        var g = new GameRun(null, dir);
+        var g = GameRun.Returning(null, "Mel");
         Assert.True(g.Until(() => g.Pref("PlayerAccount") != "" && g.Show().Contains("Anchor/PersonalCenter")), g.Show());
         return g;
     }

@@ -12,18 +12,10 @@ public class ShopShareTests
     // A player who has played before (a saved name: no guide, the shop button shows), on the name screen.
     static GameRun Player(GameServer server, string name)
     {
-        string dir = Directory.CreateTempSubdirectory("game-").FullName;
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"strings\":{\"PlayerName\":\"" + name + "\"}}");
-        GameRun g = new GameRun(server, dir);
-        Assert.True(GameRun.UntilAll(() => g.Show().Contains("GameName/Anchor/Shop") && TeamReady(g), g), g.Show());
+        GameRun g = GameRun.Returning(server, name);
+        // Once the team login is done, a start is not cut short by it (jobs.md §4, 24).
+        Assert.True(GameRun.UntilAll(() => g.Show().Contains("GameName/Anchor/Shop") && g.TeamLoggedIn, g), g.Show());
         return g;
-    }
-
-    // The login's last step (the team server) is done: a start from now on is not cut short by it (jobs.md §4, 24).
-    static bool TeamReady(GameRun g)
-    {
-        object team = g.Get("NetManager", "instanceTeam");
-        return (bool)team.GetType().GetProperty("isConnectedLoginOK").GetValue(team);
     }
 
     static Account Me(GameRun g) => g.Server.Store.Get(ulong.Parse(g.Pref("ID")));

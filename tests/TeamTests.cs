@@ -17,16 +17,10 @@ public class TeamTests
         run.Call("UnityEngine.PlayerPrefs", "SetString", "PlayerName", name);
         run.Call("UnityEngine.PlayerPrefs", "SetString", "Server", "501");
         GameRun[] all = others.Append(run).ToArray();
-        Assert.True(GameRun.UntilAll(() => run.Pref("ID") != "" && server.Team.IsOnline(Id(run)) && TeamLoggedIn(run) && run.Show().Contains("GameName/Box/Invide"), all));
+        Assert.True(GameRun.UntilAll(() => run.Pref("ID") != "" && server.Team.IsOnline(Id(run)) && run.TeamLoggedIn && run.Show().Contains("GameName/Box/Invide"), all));
         // Past the connect's 4-second check, so it does not connect again.
         GameRun.WaitAll(5, all);
         return run;
-    }
-
-    static bool TeamLoggedIn(GameRun run)
-    {
-        object team = run.Get("NetManager", "instanceTeam");
-        return (bool)team.GetType().GetProperty("isConnectedLoginOK").GetValue(team);
     }
 
     static ulong Id(GameRun run) => ulong.Parse(run.Pref("ID"));

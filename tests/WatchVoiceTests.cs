@@ -13,13 +13,7 @@ public class WatchVoiceTests
     // The name screens, once the boots' logins (HTTP, team server) are done.
     static void Ready(params GameRun[] runs)
     {
-        Assert.True(GameRun.UntilAll(() => runs.All(g => g.Show().Contains("GameName/Box/StartGame") && TeamOk(g)), runs));
-    }
-
-    static bool TeamOk(GameRun g)
-    {
-        object team = g.Get("NetManager", "instanceTeam");
-        return (bool)team.GetType().GetProperty("isConnectedLoginOK").GetValue(team);
+        Assert.True(GameRun.UntilAll(() => runs.All(g => g.Show().Contains("GameName/Box/StartGame") && g.TeamLoggedIn), runs));
     }
 
     // From the name screen into a free game.
@@ -30,12 +24,7 @@ public class WatchVoiceTests
     }
 
     // A player who has played on this device before: its name and server are saved (the name screen then offers the friends list).
-    static GameRun Returning(GameServer server, string name, Action<ServerSettings> settings = null)
-    {
-        string dir = Directory.CreateTempSubdirectory("game-").FullName;
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"strings\":{\"PlayerName\":\"" + name + "\",\"Server\":\"501\"}}");
-        return new GameRun(server, dir, settings: settings);
-    }
+    static GameRun Returning(GameServer server, string name, Action<ServerSettings> settings = null) => GameRun.Returning(server, name, settings, "501");
 
     // The viewer follows the friend by name and opens the friend's card from the followed list.
     static void OpenCard(GameRun g, GameRun friend)
