@@ -865,6 +865,7 @@ public class ShareCoinPopTip : BaseUIPopPanel
         if (!VersionTool.Instance.CheckVersion("2.7.1"))
         {
             VersionTool.Instance.VersionBoxOpen(false, LanguageManager.GetLanguage("784"));
+            return;
         }
 
         destination = "/mnt/sdcard/DCIM/Camera";
@@ -894,6 +895,7 @@ public class ShareCoinPopTip : BaseUIPopPanel
         if (!VersionTool.Instance.CheckVersion("2.7.1"))
         {
             VersionTool.Instance.VersionBoxOpen(false, LanguageManager.GetLanguage("784"));
+            return;
         }
 
         string url = UrlLabel.text;

@@ -16,7 +16,7 @@ public class FormatMatch
 	/// <summary>
 	/// 密码匹配表达式（仅支持英文、下划线、@、井号,长度不能少于8）
 	/// </summary>
-	public static readonly string PassWordFormat = "(?!^\\d+$)(?!^[a-zA-Z]+$)(?!^[_#@]+$).{8,}";
+	public static readonly string PassWordFormat = "^(?!^\\d+$)(?!^[a-zA-Z]+$)(?!^[_#@]+$)[a-zA-Z0-9_#@]{8,}$";
 
 	/// <summary>
 	/// 匹配符合正则表达式的字符串.

@@ -373,7 +373,7 @@ public class GameNameUIPanel : BaseGameNameUIPanel
 				{
 					popList.value =  popList.items[ns.ID];
 				}
-				else if(((string)popList.itemData[ns.ID]).Equals(old))
+				else if(((string)popList.itemData[ns.ID]).Equals(old) && !LocalDataManager.Server.Equals((string)popList.data))
 				{
 					popList.value =  popList.items[ns.ID];
 				}
@@ -410,6 +410,7 @@ public class GameNameUIPanel : BaseGameNameUIPanel
 				NetworkUpdater.instance.HttpReqLogo(PlayerHandle.Instance.OnRecordIDAndAccount);
 			}
 		}
+		wsever.Dispose();
 		if(ac != null)
 			ac(new NetSever(key,id,(int)((DateTime.Now - curtime).TotalMilliseconds / 7d),Best));
 	}

@@ -184,8 +184,9 @@ public class GameResultRankPanel : BaseUIPanel
 		// index.
 		if(RankItem.Length > _index && RankItem[_index].Data != null && !Attenionlist.Contains(_index))
 		{
-			NetworkUpdater.instance.HttpAddFollow(AttentionAimation,RankItem[_index].Data.ID);
-			// resultItem holds the row clicked last, and the callback acts on that row.
+			ResultUIItem item = RankItem[_index];
+			NetworkUpdater.instance.HttpAddFollow(msg => { resultItem = item; AttentionAimation(msg); },RankItem[_index].Data.ID);
+			// The callback acts on the row of its own request, even when another row was clicked since.
 			resultItem = RankItem[_index];
 		}
 	}
@@ -195,7 +196,8 @@ public class GameResultRankPanel : BaseUIPanel
 		Debuger.Log("Praise" + _index);
 		if(RankItem.Length > _index && RankItem[_index].Data != null &&!Praiselist.Contains(_index))
 		{
-			NetworkUpdater.instance.HttpAddStar(PraiseAimation,RankItem[_index].Data.ID);
+			ResultUIItem item = RankItem[_index];
+			NetworkUpdater.instance.HttpAddStar(msg => { resultItem = item; PraiseAimation(msg); },RankItem[_index].Data.ID);
 			resultItem = RankItem[_index];
 		}
 	}

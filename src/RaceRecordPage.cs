@@ -27,7 +27,7 @@ public class RaceRecordPage : BaseUIPanel
 
     int Compare(RetMatchList.MatchData one, RetMatchList.MatchData two)
     {
-        return (int)(one.Time - two.Time);
+        return (int)(two.Time - one.Time);
     }
 
     public override void Open()

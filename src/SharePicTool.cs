@@ -98,6 +98,9 @@ public class SharePicTool : MonoBehaviour
 		// Each instance saves once and is then destroyed.
 		saveok = null;
 		takeCamera.enabled = false;
+		takeCamera.targetTexture = null;
+		Destroy (takeTexture);
+		Destroy (takePhoto);
 		Destroy (gameObject);
 	}
 }

@@ -34,7 +34,7 @@ public class ShareTextTool
 			type = 5;
 		}
 		shareconfig shareConfig = ConfigManager.Instance.GetShareConfig(type);
-		string strTitle=LanguageManager.GetLanguage("101");
+		string strTitle="101";
 		string shareTitle=LanguageManager.GetLanguage("101");
 		// Without config, title and content both start from key "101".
 		if(shareConfig != null)

@@ -303,8 +303,8 @@ public class ShareTool : MonoBehaviour {
         if (cachePicUrl == null) {
             cachePicUrl = Application.persistentDataPath + "/QRShare_" + LocalDataManager.ID.ToString() + ".png";
         }
-        // A cached file is loaded and passed to completeFunc; a new code goes only to
-        // CurrTexture2D, and completeFunc is not called.
+        // A cached file is loaded, or a new code made into CurrTexture2D, and either is passed to
+        // completeFunc.
         if (File.Exists(cachePicUrl)) {
             string picUrl = "file:///" + cachePicUrl;
             StartCoroutine(loadWWWPic(picUrl,false, isShowLoading, completeFunc));
@@ -312,6 +312,9 @@ public class ShareTool : MonoBehaviour {
         else 
         {
             CreateQRCode(QRShareUrl,cachePicUrl, isShowLoading);
+            if (completeFunc != null) {
+                completeFunc(CurrTexture2D);
+            }
         }
     }
 
@@ -337,6 +340,8 @@ public class ShareTool : MonoBehaviour {
                 // Retries through GetQRPic, which makes a new code if the file is gone.
                 GetQRPic(completeFunc, isShowLoading);
                 Debuger.Log("www.error:" + www.error);
+            } else if (isShowLoading == true) {
+                UICenter.instance.ShowHideWaiting(false);
             }
         } 
         else 

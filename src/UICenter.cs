@@ -317,9 +317,9 @@ public class UICenter : MonoBehaviour {
 
             if (index > 0) {
                 if (email.Contains(".")) {
-                    int index2 = email.IndexOf('.');
+                    int index2 = email.LastIndexOf('.');
                     if (((index2 - index) > 1)) {
-                        if (email.Split('.').Length == 2) {
+                        if (email.Split('@').Length == 2) {
                             return true;
                         }
                     }

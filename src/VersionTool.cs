@@ -11,7 +11,7 @@ using Config.ConfigObj;
 public class VersionTool {
 
     private static VersionTool instance;
-    private UnityEngine.Events.UnityAction onCheckVersionOK;
+    public UnityEngine.Events.UnityAction onCheckVersionOK;
     public UnityEngine.Events.UnityAction onCheckVersionFail;
     private bool isForced = false;
 

@@ -140,6 +140,17 @@ public class PersonalCenterTests
         Assert.Contains("Item_0/Info/UserName: label \"Ann\"", show);
         Assert.Contains("Item_0/Info/Rank: label \"1\"", show);
         Assert.DoesNotContain("Item_1/", show);
+        g.Do("click BottomRight/Return");
+        Assert.True(Sees(g, "GameName/Box/StartGame"));
+        g.Do("type Box/InputName Bea");
+        g.Do("click Box/StartGame");
+        Assert.True(Sees(g, "GameResultRank/Root/Group/Restart"), g.Show());
+        g.Do("click Group/Restart");
+        Assert.True(Sees(g, "GameName/Anchor/PersonalCenter"));
+        OpenCenter(g, "RaceRecord");
+        show = g.Show();
+        Assert.Contains("Item_0/Info/UserName: label \"Bea\"", show);
+        Assert.Contains("Item_1/Info/UserName: label \"Ann\"", show);
     }
 
     [Fact]
@@ -150,12 +161,12 @@ public class PersonalCenterTests
         g.Do("click Context/Woman");
         g.Do("click Context/Woman");
         g.Do("click Context/DrawArea");
-        Fill(g, "mel_1", "mel@x.org", "abc123", "20");
+        Fill(g, "mel_1", "mel.b@x.co.uk", "abc123", "20");
         Assert.True(Sees(g, "PopItem/Label: label \"Account saved\""));
         Assert.True(g.Until(() => g.Pref("PlayerAccount") == "mel_1"));
         Assert.Equal("abc123", g.Pref("Password"));
         Account me = Me(g);
-        Assert.Equal(("mel@x.org", 20u, 1u, false), (me.Email, me.Age, me.Sex, me.ShowPos));
+        Assert.Equal(("mel.b@x.co.uk", 20u, 1u, false), (me.Email, me.Age, me.Sex, me.ShowPos));
         string show = g.Show();
         Assert.Contains("Context/Woman/Doom: sprite duigou", show);
         Assert.Contains("Context/Account: popup \"mel_1\"", show);

@@ -160,6 +160,7 @@ public class ShopShareTests
     {
         using GameRun g = Player(GameRun.NewServer(), "Inviter");
         Assert.True(GameRun.UntilAll(() => File.Exists(Path.Combine(g.Persistent, "QRShare_" + g.Pref("ID") + ".png")), g));
+        File.Delete(Path.Combine(g.Persistent, "QRShare_" + g.Pref("ID") + ".png"));
         Click(g, "Anchor/Shop", "Coins/ShareCoin: label \"0\"");
         Click(g, "Tabs/BBt", "ShareCoinPopTip/QR: texture 300x300");
         string url = Regex.Match(g.Show(), "ShareCoinPopTip/Url: label \"(.*)\"").Groups[1].Value;
