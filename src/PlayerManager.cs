@@ -803,7 +803,8 @@ public class PlayerManager : MonoBehaviour {
         UINetData.Instance.MaxWight = MaxWight;
         gameOver();
         SelfPlayerResultData = GetPlayerResultData(endroom.UserSelf,0);
-        UINetData.Instance.EndTop = (int)SelfPlayerResultData.Rank;
+        // A message without the self row (as a viewer may get) leaves no rank of this round.
+        UINetData.Instance.EndTop = SelfPlayerResultData != null ? (int)SelfPlayerResultData.Rank : 0;
         int i = 1;
         string ids = string.Empty;
         foreach (var v in endroom.players)

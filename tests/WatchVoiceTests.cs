@@ -61,6 +61,23 @@ public class WatchVoiceTests
         Assert.True(GameRun.UntilAll(() => a.Show().Contains("ViewerNum/Num: label \"0(1)\""), a, b), a.Show());
     }
 
+    // An end-of-room message may come without the self row (as for a viewer): the ranking still shows.
+    [Fact]
+    public void RoomEndWithoutSelfRowShowsTheRankingToTheViewer()
+    {
+        using var a = Returning(null, "Ann");
+        using var b = Returning(a.Server, "Bob");
+        var ending = a.Server.Room.Ending;
+        a.Server.Room.Ending = (r, m) => { ending(r, m); m.UserSelf = null; };
+        Ready(a, b);
+        Play(a);
+        OpenCard(b, a);
+        b.Do("click Group/Watch");
+        Assert.True(GameRun.UntilAll(() => b.Show().Contains("ViewerInGame/Skills/ExitWatch"), a, b), b.Show());
+        a.Server.Settings.RoomSeconds = 0;
+        Assert.True(GameRun.UntilAll(() => b.Show().Contains("GameResultRank/Root/Group/Over"), a, b), b.Show());
+    }
+
     [Fact]
     public void JoinFriendFromWatchingPlaysInTheirRoom()
     {
