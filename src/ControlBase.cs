@@ -328,6 +328,10 @@ public class ControlBase : MonoBehaviour {
             TEffect.gameObject.SetActive(true);
             TEffect.SetEffect(p.BallEffectID);
         }
+        else if (TEffect != null)
+        {
+            TEffect.gameObject.SetActive(false);
+        }
     }
 
 }

@@ -84,6 +84,11 @@ public class DrawCircle : MonoBehaviour
         Score = 0;
         meshRenderer.sharedMaterial = Oldmaterial;
     }
+    // The last mesh built is this ball's own, so it goes with it.
+    private void OnDestroy()
+    {
+        Destroy(mesh);
+    }
     private void Start()
     {
         pos = transform.position;
@@ -100,6 +105,8 @@ public class DrawCircle : MonoBehaviour
     {
         IconID = id;
         FoodIconID = foodid;
+        // The mesh with or without icon uv must follow the material, so the next draw rebuilds.
+        CurSide = 0;
         // IconID takes precedence over FoodIconID.
         if (IconID > 0)
         {
@@ -270,9 +277,11 @@ public class DrawCircle : MonoBehaviour
         if (MeshLineDic.ContainsKey(side))
         {
             triangles = MeshLineDic[side].Triangles;
-            curVertices = MeshLineDic[side].Vertices;
+            // A copy, since the outer ring follows this ball's Radius.
+            curVertices = (Vector3[])MeshLineDic[side].Vertices.Clone();
             for (int i = 0; i < side; i++)
             {
+                curVertices[i + side * 2] = curVertices[i] * (1 + 0.07f / Radius);
                 uv[i] = new Vector2(curVertices[i].y / 4f + uv[side * 3].x, Color - curVertices[i].y / 50f);
                 uv[i + side] = new Vector2(0.3f, Color);
                 uv[i + side * 2] = new Vector2(0.3f, Color);
@@ -425,8 +434,9 @@ public class DrawCircle : MonoBehaviour
         if (radius != Radius)
         {
             if (curDrawType == DrawType.Normal) radius = 0.3f;
-            // StopAllCoroutines ends any earlier resize. The coroutine starts only while the
-            // object is active, since Unity cannot start one on an inactive object.
+            // StopAllCoroutines ends any earlier resize, also before a snap. The coroutine starts
+            // only while the object is active, since Unity cannot start one on an inactive object;
+            // an inactive object snaps.
             if (anima && Mathf.Abs( selfTF.localScale.x - radius  )>0.01f )
             {
                 if (base.gameObject.activeInHierarchy)
@@ -434,9 +444,14 @@ public class DrawCircle : MonoBehaviour
                     base.StopAllCoroutines();
                     StartCoroutine(setRadius(radius));
                 }
+                else
+                {
+                    selfTF.localScale = radius * Vector3.one;
+                }
             }
             else
             {
+                base.StopAllCoroutines();
                 selfTF.localScale = radius * Vector3.one;
             }
             SqrRadius = radius * radius;

@@ -252,17 +252,15 @@ public class MicPhoneCenter : MonoBehaviour
         int maxLength = (aud != null && aud.clip != null) ? aud.clip.samples : Freq * RTime;
         inData = DecompressData(inData, maxLength);
 
-        // Sized by byte count, so it holds two floats per decoded sample; the second half repeats
-        // the first.
-        float[] outData = new float[inData.Length];
+        // One float per decoded 16-bit sample, so the chunk fills only its own samples of the clip.
+        float[] outData = new float[inData.Length / 2];
 
         int i = 0;
-        int j = outData.Length / 2;
+        int j = outData.Length;
         while (i < j)
         {
             byte[] temData = { inData[i * 2], inData[i * 2 + 1]};
             outData[i] = BitConverter.ToInt16(temData, 0) / rescaleFactor;
-            outData[i + j] = outData[i];
 
             i++;
         }

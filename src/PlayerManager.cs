@@ -915,8 +915,8 @@ public class PlayerManager : MonoBehaviour {
         if (show)
         {
             // The indicator hides after 90% of the clip length, for example after 4.5 s for a 5 s
-            // clip. Hiding also clears TalkingPlayerID.
-            StartCoroutine(delayHideBallMic(time * 0.9f, playerid));
+            // clip, unless a newer clip has started by then. Hiding also clears TalkingPlayerID.
+            StartCoroutine(delayHideBallMic(time * 0.9f, playerid, ++micClip));
         }
         else
         {
@@ -924,10 +924,12 @@ public class PlayerManager : MonoBehaviour {
         }
     }
 
-    IEnumerator delayHideBallMic(float time,ulong playerid)
+    private int micClip;
+    IEnumerator delayHideBallMic(float time,ulong playerid,int clip)
     {
         yield return new WaitForSeconds(time);
-        ShowBallMic(false, playerid);
+        if (clip == micClip)
+            ShowBallMic(false, playerid);
     }
 
     #endregion

@@ -102,6 +102,13 @@ public class TargetEffectScale : MonoBehaviour
         meshFilter.mesh = mesh;
     }
 
+    // The two meshes are this object's own, so they go with it.
+    void OnDestroy()
+    {
+        Destroy(mesh1);
+        Destroy(mesh2);
+    }
+
     public void SetEffect(int id)
     {
         if (!MatDic.ContainsKey(id))
