@@ -162,7 +162,7 @@ public class NetworkUpdater : MonoBehaviour
         form.AddField("dev", System.Uri.EscapeUriString(curDev));
         form.AddField("device", System.Uri.EscapeDataString(platform.platformString));
         form.AddField("model", curModel);
-        form.AddField("oid", (float)oid);
+        form.AddField("oid", oid.ToString());
 
         // Cancels any earlier login request and its retry chain before starting a new one.
         StopAllCoroutines();

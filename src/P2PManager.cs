@@ -59,7 +59,7 @@ public class P2PManager : Singleton<P2PManager>
     public void StartListen()
     {
         Debuger.Log("StartListen...");
-        mUdp.BeginReceive(new AsyncCallback(OnRecv), null);
+        mUdp.BeginReceive(new AsyncCallback(OnRecv), mUdp);
     }
 
     public void StopListen()
@@ -76,21 +76,35 @@ public class P2PManager : Singleton<P2PManager>
     void OnRecv(IAsyncResult ar)
     {
         IPEndPoint remote = new IPEndPoint(IPAddress.Any, 0);
+        // The socket this receive was begun on; Init and StopListen close it and let go of it.
+        UdpClient udp = (UdpClient)ar.AsyncState;
         if (mUdp != null)
         {
-            byte[] buffer;
+            byte[] buffer = null;
             try
             {
-                buffer = mUdp.EndReceive(ar, ref remote);
+                buffer = udp.EndReceive(ar, ref remote);
+            }
+            catch (SocketException)
+            {
+                // This receive failed; the socket listens on.
             }
             catch (Exception)
             {
                 // The socket was closed (Init, StopListen).
                 return;
             }
-            Singleton<P2PMessageManager>.Instance.RecieveMessage(buffer, remote);
+            if (buffer != null)
+                Singleton<P2PMessageManager>.Instance.RecieveMessage(buffer, remote);
 
-            mUdp.BeginReceive(new AsyncCallback(OnRecv), null);
+            try
+            {
+                udp.BeginReceive(new AsyncCallback(OnRecv), udp);
+            }
+            catch (ObjectDisposedException)
+            {
+                // Closed meanwhile (Init, StopListen).
+            }
         }
     }
     /// <summary>

@@ -87,7 +87,7 @@ public class P2PMessageManager : Singleton<P2PMessageManager>
     {
         for (int i = 0; i < 3; ++i)
         {
-            IPEndPoint ep = new IPEndPoint(IPAddress.Any, P2PManager.DefaultPort + i);
+            IPEndPoint ep = new IPEndPoint(IPAddress.Broadcast, P2PManager.DefaultPort + i);
             SendMessage(stream, ep);
         }
     }

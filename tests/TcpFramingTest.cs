@@ -62,4 +62,29 @@ public class TcpFramingTest
         client.Close();
         listener.Stop();
     }
+
+    [Fact]
+    public void HandlerOfAnObjectReceivesItsMessage()
+    {
+        MsgLoginResult got = null;
+        var parse = new MessageParse();
+        parse.curMessageData.RegHandle<MsgLoginResult>((int)MsgType.Login, msg => got = msg);
+        var body = new MemoryStream();
+        ProtoBuf.Serializer.Serialize(body, new MsgLoginResult { ok = true, id = 7 });
+        parse.Read((int)MsgType.Login, body.ToArray(), false).exce();
+        Assert.Equal(7ul, got.id);
+    }
+
+    [Fact]
+    public void RefusedConnectLeavesClientUnconnected()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        var client = new NetTCPClient();
+        Assert.True(client.Connect("127.0.0.1", port));
+        Thread.Sleep(2000);
+        Assert.False(client.isConnected);
+    }
 }

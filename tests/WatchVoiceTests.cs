@@ -82,6 +82,8 @@ public class WatchVoiceTests
     public void JoinFriendFromWatchingPlaysInTheirRoom()
     {
         using var a = Returning(null, "Ann");
+        // Ids from 2^25 + 1, which a float cannot hold: the friend's id must reach the server whole.
+        typeof(Store).GetField("nextId", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(a.Server.Store, 33554433UL);
         using var b = Returning(a.Server, "Bob");
         Ready(a, b);
         Play(a);

@@ -47,12 +47,13 @@ namespace UnityNetwork
                 }
                 catch (Exception err)
                 {
+                    Debuger.LogError("[消息] 消息：" + msgNo + ", 解压失败:" + err.Message);
                     return null;
                 }
             }
             NetPacketRecv packet = new NetPacketRecv();
             packet.msgNo = msgNo;
-            packet.callBack = pType.callback.Method;
+            packet.callBack = pType.callback;
             
             MemoryStream mStream = new MemoryStream(data);
             mStream.SetLength(data.Length);
@@ -63,6 +64,7 @@ namespace UnityNetwork
             }
             catch (Exception err)
             {
+                Debuger.LogError("[消息] 消息：" + msgNo + ", protobuf反序列化失败:" + err.Message);
                 return null;
             }
             return packet;
@@ -82,6 +84,7 @@ namespace UnityNetwork
             }
             catch (Exception err)
             {
+                Debuger.LogError("[消息] 消息：" + packet.msgNo + ", protobuf序列化失败:" + err.Message);
                 return null;
             }
             byte[] bodys = mStream.ToArray();
@@ -95,6 +98,7 @@ namespace UnityNetwork
                 }
                 catch (Exception err)
                 {
+                    Debuger.LogError("[消息] 消息：" + packet.msgNo + ", 压缩失败:" + err.Message);
                     return null;
                 }
                 compress = 1;

@@ -1,4 +1,4 @@
-using System.Reflection;
+using System;
 
 namespace UnityNetwork
 {
@@ -6,7 +6,7 @@ namespace UnityNetwork
     {
         public int msgNo;
         public object obj;
-        public MethodInfo callBack;
+        public Delegate callBack;
 
         public NetPacketRecv()
         {
@@ -16,7 +16,7 @@ namespace UnityNetwork
         {
             if (callBack != null)
             {
-                callBack.Invoke(null, new object[] { obj });
+                callBack.DynamicInvoke(obj);
             }
         }
     }

@@ -101,7 +101,8 @@ namespace UnityNetwork
 
         void recvNetData()
         {
-            if (_socket == null || !_socket.Connected)
+            Socket socket = _socket;
+            if (socket == null || !socket.Connected)
             {
                 Close();
                 return;
@@ -162,7 +163,8 @@ namespace UnityNetwork
                 if (_isConnected)
                 {
                     curNetPool.sendEvent.WaitOne();
-                    if (_socket == null || !_socket.Connected)
+                    Socket socket = _socket;
+                    if (socket == null || !socket.Connected)
                     {
                         Close();
                         continue;
@@ -217,9 +219,10 @@ namespace UnityNetwork
             if (_isConnected)
             {
                 _isConnected = false;
-                if (_socket != null && _socket.Connected)
-                    _socket.Close();
-                _socket = null;
+                // The receive, send and main threads may close at once: only one takes the socket.
+                Socket socket = Interlocked.Exchange(ref _socket, null);
+                if (socket != null)
+                    socket.Close();
             }
         }
         public void Free()

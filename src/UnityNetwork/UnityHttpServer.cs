@@ -86,7 +86,7 @@ namespace UnityNetwork
 
         private void ParseData()
         {
-            if (data == null || data.Length < 6) return;
+            if (data == null || (data.Length < 6 && data.Length != 3)) return;
             if (data.Length == 3)
             {
                 obj = null;

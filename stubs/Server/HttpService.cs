@@ -1,7 +1,6 @@
 // Part of a plain stand-in for the game's servers: the HTTP login/message service (/msg, /login, /echo, /version) on 127.0.0.1.
 using System;
 using System.Collections.Specialized;
-using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -128,11 +127,7 @@ public partial class HttpService
     static byte[] Frame(int msgNo, object obj) => MessageParse.Write(new NetPacketSend(msgNo, obj));
     static byte[] Err(uint code) => Frame(25, new RetErrorMsg { RetCode = code });
 
-    static ulong Id(string s)
-    {
-        // The client may send a float ("1.234568E+09") for an id; ids are kept small enough to round-trip.
-        return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) && d >= 0 ? (ulong)Math.Round(d) : 0;
-    }
+    static ulong Id(string s) => ulong.TryParse(s, out ulong v) ? v : 0;
 
     static uint UInt(string s) => uint.TryParse(s, out uint v) ? v : 0;
 
