@@ -49,8 +49,9 @@ class RoomVoice
             {
                 continue;
             }
-            catch (ObjectDisposedException)
+            catch (Exception e) when (e is ObjectDisposedException || e is NullReferenceException)
             {
+                // Stop closed the socket; UdpClient lets go of it before it counts as disposed.
                 return;
             }
             if (p.Length < 9)
