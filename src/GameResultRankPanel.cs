@@ -185,9 +185,8 @@ public class GameResultRankPanel : BaseUIPanel
 		if(RankItem.Length > _index && RankItem[_index].Data != null && !Attenionlist.Contains(_index))
 		{
 			ResultUIItem item = RankItem[_index];
-			NetworkUpdater.instance.HttpAddFollow(msg => { resultItem = item; AttentionAimation(msg); },RankItem[_index].Data.ID);
 			// The callback acts on the row of its own request, even when another row was clicked since.
-			resultItem = RankItem[_index];
+			NetworkUpdater.instance.HttpAddFollow(msg => { resultItem = item; AttentionAimation(msg); },RankItem[_index].Data.ID);
 		}
 	}
 
@@ -198,7 +197,6 @@ public class GameResultRankPanel : BaseUIPanel
 		{
 			ResultUIItem item = RankItem[_index];
 			NetworkUpdater.instance.HttpAddStar(msg => { resultItem = item; PraiseAimation(msg); },RankItem[_index].Data.ID);
-			resultItem = RankItem[_index];
 		}
 	}
 
